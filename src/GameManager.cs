@@ -450,7 +450,7 @@ public class GameManager : MonoBehaviour
     /// <param name="key"></param>
     /// <param name="testPos"></param>
     /// <param name="WanderType"></param>
-    public void CreateAboriginal(string key, Vector3 testPos, int WanderType)
+    public void CreateAboriginal(string key, Vector3 testPos, int WanderType = 0)
     {
         if (!aboriginalNativesParent)
         {
@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour
     /// <param name="itemId">物品ID</param>
     /// <param name="testPos">生成位置</param>
     /// <param name="count">物品数量</param>
-    public void CreateItem(string itemId, Vector3 testPos, int count)
+    public void CreateItem(string itemId, Vector3 testPos, int count = 1)
     {
         if (!itemParent) //如果spawnItems没有赋值给他
         {

@@ -117,8 +117,8 @@ public class MessageBoxWindow : UIWindowBase
     #region 外部调用的静态方法
 
     //显示消息框(messageInfo:框里显示的消息，sureMethod：点击同意按钮后需要调用的函数，refuseMethod：点击取消按钮后需要调用的函数)
-    public static void ShowMessagePage(string messageInfo, ButtonDelegate sureMethod, string sureText,
-        ButtonDelegate refuseMethod, string cancleText, bool sureIsActive, bool cancleIsActive,
+    public static void ShowMessagePage(string messageInfo, ButtonDelegate sureMethod = null, string sureText = "",
+        ButtonDelegate refuseMethod = null, string cancleText = "", bool sureIsActive = false, bool cancleIsActive = false,
         object[] sureParam = null, object[] refuseParam = null)
     {
         Instance.GetText("Infotext").text = messageInfo;

@@ -611,7 +611,7 @@ public class Player : MonoBehaviour
         SkeletonAnimation.skeleton.SetAttachment(spineSlotString, originalAttachment.Name);
     }
     //改变热兵器
-    public void ChangeHeatHand(bool isChange, EquipTableGenerate weaponTable, EquipTableGenerate equipTable)
+    public void ChangeHeatHand(bool isChange, EquipTableGenerate weaponTable = null, EquipTableGenerate equipTable = null)
     {
         string spineSlotString = "shou 1-1";
         var spineSlot = SkeletonAnimation.skeleton.FindSlot(spineSlotString);

@@ -1,0 +1,10 @@
+/// <summary>
+/// What a rewarded video is watched for.
+/// </summary>
+public enum ADVideoMode
+{
+    Box,
+    Revive,
+    Light,
+    Gold
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Holder imported with "using static" by GuideData.
+/// </summary>
+public static class GlobalEnum
+{
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Encyclopedia category, equal to ManualTable's Type column.
+/// </summary>
+public enum ManualType
+{
+    Collection = 1,
+    Monster = 2,
+    Build = 3,
+    Equip = 4,
+    NPC = 5,
+    Partt = 6,
+    Search = 7
+}

@@ -1,0 +1,10 @@
+// Stands in for EasyTouch Controls' on-screen joystick: its touch and drag state and its thumb,
+// which the Host's `stick X Y` command sets.
+using UnityEngine;
+
+public class ETCJoystick : MonoBehaviour
+{
+    public bool isTouch;
+    public bool isOnDrag;
+    public RectTransform thumb;
+}

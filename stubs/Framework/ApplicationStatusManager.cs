@@ -1,0 +1,32 @@
+// Stands in for the framework's game-state switcher and its status base class (LoginStatus and
+// GameStatus derive from IApplicationStatus). Switching is immediate; the fade times are kept only.
+public class IApplicationStatus
+{
+    public virtual void OnEnterStatus() { }
+
+    public virtual void OnExitStatus() { }
+}
+
+public static class ApplicationStatusManager
+{
+    public static IApplicationStatus s_currentStatus;
+    public static float[] s_fadeTimes = { 0, 0, 0 };
+
+    public static void Reset()
+    {
+        s_currentStatus = null;
+        s_fadeTimes = new float[] { 0, 0, 0 };
+    }
+
+    public static void SetFadeTime(float fadeIn, float wait, float fadeOut)
+    {
+        s_fadeTimes = new[] { fadeIn, wait, fadeOut };
+    }
+
+    public static void EnterStatus<T>(bool isFade = false) where T : IApplicationStatus, new()
+    {
+        s_currentStatus?.OnExitStatus();
+        s_currentStatus = new T();
+        s_currentStatus.OnEnterStatus();
+    }
+}
