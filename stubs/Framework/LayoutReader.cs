@@ -142,12 +142,25 @@ public static class LayoutReader
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo field = t.GetField(b.member, Members);
+            PropertyInfo property = t.GetProperty(b.member, Members);
+            if ((field != null ? field.GetValue(target) : property?.GetValue(target)) is UnityEngine.Events.UnityEventBase unityEvent)
+            {
+                // `path:Component.Method[(argument)]`, a persistent call wired in the inspector.
+                string[] call = b.value.TrimEnd(')').Split(':', '(');
+                int dot = call[1].LastIndexOf('.');
+                unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall
+                {
+                    target = Find(call[0], root, b.where).GetComponent(FindType(call[1].Substring(0, dot), b.where)),
+                    method = call[1].Substring(dot + 1),
+                    argument = call.Length > 2 ? call[2] : null
+                });
+                return;
+            }
             if (field != null)
             {
                 field.SetValue(target, Value(b.value, field.FieldType, root, b.where));
                 return;
             }
-            PropertyInfo property = t.GetProperty(b.member, Members);
             if (property != null && property.CanWrite)
             {
                 property.SetValue(target, Value(b.value, property.PropertyType, root, b.where));

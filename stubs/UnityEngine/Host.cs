@@ -250,6 +250,7 @@ namespace UnityEngine
             if (j.thumb == null) return "the joystick has no thumb";
             bool on = x != 0f || y != 0f;
             j.thumb.anchoredPosition = new Vector2(x, y) * 100f;
+            if (on != j.isTouch) (on ? j.onTouchStart : j.onTouchUp).Invoke();
             j.isTouch = j.isOnDrag = on;
             Step();
             return on ? "stick " + Fmt(x) + " " + Fmt(y) : "stick released";

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Each test starts the Host afresh with its own save folder, then goes behind the test-period
+// check as DESIGN.md says: ArchiveWindow is opened through UIManager.
+public abstract class GameTest : IDisposable
+{
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
+        Host.Start();
+    }
+
+    protected static string Run(string command) => Host.Run(command);
+
+    protected static GameManager Game => GameManager.Instance;
+
+    // Opens the save slots behind the title's test-period box and starts SLOT, then closes the
+    // box that the main screen's clock opens, through UIManager.
+    protected static string EnterGame(string slot = "Archive1")
+    {
+        UIManager.OpenUIWindow<ArchiveWindow>();
+        Run("wait 0.5");
+        string output = Run("click " + slot);
+        output += Run("wait 3");
+        CloseTestPeriodBox();
+        return output;
+    }
+
+    protected static void CloseTestPeriodBox()
+    {
+        while (UIManager.s_UIs.ContainsKey("MessageBoxWindow"))
+        {
+            UIManager.CloseUIWindow(UIManager.s_UIs["MessageBoxWindow"][0], false);
+        }
+        Run("wait 0.1");
+    }
+
+    public void Dispose()
+    {
+        Host.Start();
+        if (Directory.Exists(saveDir))
+        {
+            Directory.Delete(saveDir, true);
+        }
+    }
+}
