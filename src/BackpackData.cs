@@ -553,6 +553,11 @@ public class BackpackData
             }
            
             isSuccess = GameManager.Instance.WarehouseData.AddItem(key, type, count, items[key]);
+            // A full warehouse has already rolled the add back, so the item stays here.
+            if (!isSuccess)
+            {
+                return false;
+            }
         }
         else
         {
@@ -848,20 +853,19 @@ public class BackpackData
 
         if (key.Split('_')[0] == "Amg303010" || key.Split('_')[0] == "Amg303011" || key.Split('_')[0] == "Amg303012")
         {
-            if (items.ContainsKey(key))
-            {
-                GameManager.Instance.PlayerData.LightTime += items[key].time * count;
-            }
-
-            // On removal the burning light's remaining time is written back into its item and the
-            // current timer is cleared.
-            if (count < 0 )
+            // On removal of the burning light its remaining time is written back into its item
+            // and the current timer is cleared, before that time is taken off LightTime.
+            if (count < 0 && key == GameManager.Instance.PlayerData.CurLightUUID)
             {
                 if (items.ContainsKey(GameManager.Instance.PlayerData.CurLightUUID) )
                 {
                     items[GameManager.Instance.PlayerData.CurLightUUID].time = GameManager.Instance.PlayerData.curLightTime;
                     GameManager.Instance.PlayerData.curLightTime = 0;
                 }
+            }
+            if (items.ContainsKey(key))
+            {
+                GameManager.Instance.PlayerData.LightTime += items[key].time * count;
             }
             GlobalEvent.DispatchEvent(UIEventType.RefreshPlayerLight);
         }

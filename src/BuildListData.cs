@@ -70,7 +70,7 @@ public class BuildListData
         }
 
         var tempBuild = DataGenerateManager<BuildTableGenerate>.GetData(other.BuildID);
-        other.MaxNumber = tempBuild.m_MaxNumber;
+        other.MaxNumber = System.Math.Max(other.MaxNumber, tempBuild.m_MaxNumber);
         //制作解锁条件哪些显示,建造解锁条件那些显示
         if (tempBuild.m_IsOpen == 0)
         {

@@ -59,6 +59,7 @@ public class FightLand : MonoBehaviour
         FightMonster monstercom = item.AddComponent<FightMonster>();
         monstercom.UUID = IdGenerater.GenerateId();
         monstercom.m_nMonsterID = MonsterId;
+        monstercom.Init();
         monstercom.currentState = MonsterState.Chase;
         return item;
     }

@@ -49,6 +49,11 @@ public class FightMonster : Actor
 
         currentState = MonsterState.Chase;
         toggle = Utils.FindRecursively(transform, "Toggle").gameObject;
+        // FightLand adds this component at run time, so its bar and name are found by part name
+        // too.
+        Canvas = transform.Find("Canvas").gameObject;
+        BarBG = Utils.FindRecursively(transform, "BarBG").gameObject;
+        MonsterName = Utils.FindRecursively(transform, "MonsterName").GetComponent<Text>();
 
         SkeletonAnimation = normalObj.GetComponent<SkeletonAnimation>();
         m_spineAnimationState = SkeletonAnimation.state;

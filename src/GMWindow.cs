@@ -57,9 +57,8 @@ public class GMWindow : UIWindowBase
                     }
                     else
                     {
-                        // This message is overwritten by "成功" below, because have is already true
-                        // at this point.
                         GetText("TiShi").text = "格式不对";
+                        return;
                     }
                 }
             }           

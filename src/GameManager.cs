@@ -1270,7 +1270,7 @@ public class GameManager : MonoBehaviour
                 IsWorking = this.SpecialResourceData.IsSatisfy(key, num);
                 break;
             default:
-                if (this.WarehouseData.BaseItems[key] < num)
+                if (this.WarehouseData.GetItemNum(key) < num)
                 {
                     IsWorking = false;
                 }

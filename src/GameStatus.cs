@@ -9,7 +9,8 @@ public class GameStatus : IApplicationStatus
     {
         GameManager game = GameManager.Instance;
         MapManager.Init();
-        game.StartClear();
+        // LoginStatus has already cleared the last game; clearing again here would reload the slot
+        // names from disk and lose the slot that ArchiveWindow just added.
         game.LoadInitData();
         game.StartGame();
         game.CreatePlayer();

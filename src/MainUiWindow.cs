@@ -1526,8 +1526,8 @@ public class MainUiWindow : UIWindowBase
         {
             GameManager.Instance.player.OwnLight.gameObject.SetActive(true);
             GetImage("LightBtn").sprite = BuildAtlas.GetSprite("LDlu");
-            // RefreshLight is started by name with no guard, so turning the lamp on twice may run
-            // two countdowns at once.
+            // Restarted by name so that only one countdown runs at a time.
+            StopCoroutine("RefreshLight");
             StartCoroutine("RefreshLight");
         }
         else

@@ -61,8 +61,13 @@ public class ManInfo : MonoBehaviour, IPointerClickHandler
             }
 
         }
-        // The buff is applied even when count is 0 or index matches no slot. m_UseNum is the buff
-        // table key, and each effect type is paired with the param at the same index.
+        // The buff only comes with a companion actually placed in a slot.
+        if (count <= 0 || (index != 1 && index != 2))
+        {
+            return;
+        }
+        // m_UseNum is the buff table key, and each effect type is paired with the param at the
+        // same index.
         BuffTableGenerate buffData = DataGenerateManager<BuffTableGenerate>.GetData(itemTable.m_UseNum);
         for (int i = 0; i < buffData.m_EffectType.Length; i++)
         {

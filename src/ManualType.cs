@@ -8,6 +8,7 @@ public enum ManualType
     Build = 3,
     Equip = 4,
     NPC = 5,
-    Partt = 6,
+    // The Equip tab lists Partt rows (EquipCon) and ResItem draws them as Equip: one value.
+    Partt = Equip,
     Search = 7
 }

@@ -2091,7 +2091,7 @@ public class Player : MonoBehaviour
             // Damage is ATK² / (ATK + monster defense), rounded up. With ATK 10 and defense 10
             // this gives 100 / 20 = 5, so higher defense lowers each hit without reaching zero.
             int fightDamage = Mathf.CeilToInt(playerData.ATK * playerData.ATK / (playerData.ATK + Target.GetComponent<Actor>().m_Defense));
-            var monster = (Monster)Target.GetComponent<Actor>();
+            var monster = Target.GetComponent<Actor>();
             monster.TakeDamage(fightDamage);
             monster.isPlayerTarget = true;
             playerData.CurWeaponItem.time++;
@@ -2755,8 +2755,13 @@ public class Player : MonoBehaviour
 
     private bool IsHaveAddItemBuff()
     {
-        // The double-pickup buff counts when either man slot holds it.
-        return GameManager.Instance.PlayerData.man1Key == "Buff20018" || GameManager.Instance.PlayerData.man2Key == "Buff20018";
+        // The double-pickup buff counts when either man slot holds a companion whose buff is it.
+        return IsManBuff(GameManager.Instance.PlayerData.man1Key, "Buff20018") || IsManBuff(GameManager.Instance.PlayerData.man2Key, "Buff20018");
+    }
+
+    private bool IsManBuff(string manKey, string buffId)
+    {
+        return !string.IsNullOrEmpty(manKey) && DataGenerateManager<ItemTableGenerate>.GetData(manKey).m_UseNum == buffId;
     }
 
     private void OnTriggerExit(Collider other)

@@ -131,9 +131,9 @@ public class ScienceData
                 }
             }
 
-            // An entry whose Lifetime is below the integer stored in PlayerPrefs under the archive
-            // name is locked regardless of prerequisites.
-            if (other.Lifetime < PlayerPrefs.GetInt(GameManager.Instance.ArchiveName))
+            // An entry whose Lifetime is above the days survived (the integer stored in PlayerPrefs
+            // under the archive name) is locked regardless of prerequisites.
+            if (other.Lifetime > PlayerPrefs.GetInt(GameManager.Instance.ArchiveName))
             {
                 state = 0;
             }

@@ -186,10 +186,10 @@ public class ScienceDetail : MonoBehaviour
                 string preID = string.Empty;
                 foreach (var PreId in scienceTableGenerate.m_PreId)
                 {
-                    preID += string.Format("{0},", PreId);
+                    preID += string.Format("{0}|", PreId);
                 }
 
-                // PreId is rebuilt as a comma-joined string with a trailing comma.
+                // PreId is rebuilt as a "|"-joined string with a trailing "|", as ScienceWindow writes it.
                 FScience scienceData = new FScience()
                 { Classify = scienceTableGenerate.m_Classify,ID= scienceTableGenerate.m_Classify1, ScienceID= scienceTableGenerate.m_key,Upgrade= scienceTableGenerate.m_Upgrade ,State=0,PreId=preID,PreType=scienceTableGenerate.m_PreType,Lifetime= scienceTableGenerate.m_Lifetime };
                 int state = 0;

@@ -306,7 +306,7 @@ public class ShopItemInfo : MonoBehaviour
         
         // The click sound plays only after a target is confirmed, unlike in OnClickBuy.
         GameManager.Instance.ClickButtonSFX();
-        if (GameManager.Instance.BackpackData.GetItemCount(ItemUUID) >= CurrNum)
+        if (GameManager.Instance.BackpackData.GetItemCount(ItemId) >= CurrNum)
         {
             GameManager.Instance.BackpackData.RemoveItem(ItemUUID, CurrNum, false);
             GameManager.Instance.PlayerData.Gold += CurrNum * price;

@@ -192,6 +192,9 @@ namespace UnityEngine
         {
             GameObject go = Find(path, out string why);
             if (go == null) return why;
+            // A graphic that is not a raycast target lets the touch through, as Unity's raycaster does.
+            Graphic g = go.GetComponent<Graphic>();
+            if (g != null && !g.raycastTarget) return path + " is not a raycast target";
             Vector2 p = ScreenPoint(go);
             if (down) Press(go, p);
             if (up) Release(go, p, click);

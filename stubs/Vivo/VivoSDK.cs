@@ -18,6 +18,8 @@ public class VivoSDK
         switch (game.ADVideoMode)
         {
             case ADVideoMode.Revive:
+                // A watched revive uses one of the day's revives, as a watched gold video uses one of its.
+                if (VideosWatched) game.DeathRecordData.SetReviveNum(game.DeathRecordData.ReviveNum - 1);
                 GlobalEvent.DispatchEvent(VideosWatched ? UIEventType.AdRevive : UIEventType.AdVideoClose);
                 break;
             case ADVideoMode.Gold when VideosWatched:

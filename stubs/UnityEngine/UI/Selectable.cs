@@ -55,6 +55,7 @@ namespace UnityEngine.UI
         public StringEvent onValueChanged { get; } = new StringEvent();
         public StringEvent onEndEdit { get; } = new StringEvent();
         public TouchScreenKeyboardType keyboardType;
+        public Text textComponent;
         string value = "";
 
         public string text
@@ -65,6 +66,7 @@ namespace UnityEngine.UI
                 string v = value ?? "";
                 if (this.value == v) return;
                 this.value = v;
+                if (textComponent != null) textComponent.text = v;
                 onValueChanged.Invoke(v);
             }
         }

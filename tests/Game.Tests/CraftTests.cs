@@ -1,0 +1,294 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 21-23 and 31: crafting stations, auto-production, research, airship repair and ending.
+public class CraftTests : GameTest
+{
+    // Enters slot 1 and skips the tutorial as the player can.
+    static void Start()
+    {
+        EnterGame();
+        Run("click JumpOver");
+        Run("wait 1");
+        Run("click CloseGuide");
+        Run("wait 1");
+        Run("click Close");
+        Run("wait 1");
+    }
+
+    // A tool bench (Arc100028, station GJT) as a saved game restores it, then tapped open.
+    static string OpenToolBench()
+    {
+        if (Game.BuildData.BuidDatas.Count == 0)
+        {
+            var data = new FBuildData { UUID = IdGenerater.GenerateId(), BuildID = "Arc100028", LV = 1, Pos = new Vector3(6, 0, -4) };
+            Game.BuildData.UpDataValue(data);
+            Game.CreateBuildFromShop("Arc100028", true, data);
+            Run("wait 0.2");
+        }
+        Run("tap 6 -4");
+        Run("wait 1");
+        return Run("screen");
+    }
+
+    // The screen lines of the recipe row named NAME.
+    static string Row(string screen, string name) =>
+        screen.Split("CookIcon ").First(r => r.Contains("CookName \"" + name + "\""));
+
+    static void Bag(string id, int n) => Game.BackpackData.AddItem(id, n);
+    static void Store(string id, int n) => Game.WarehouseData.AddItem(id, 1, n);
+    static int BagN(string id) => Game.BackpackData.GetItemCount(id);
+    static int StoreN(string id) => Game.WarehouseData.GetItemNum(id);
+    static FCookData Cook => Game.CookData.Cooks["Mic10109"];
+
+    // Moves the game clock as Timekeeping does after its check.
+    static void Pass(int seconds)
+    {
+        Game.PlayerData.GameTime += seconds;
+        Run("wait 1.1");
+    }
+
+    [Fact]
+    public void CraftAtToolBenchSpendsMaterialsThenCollectsIntoWarehouse()
+    {
+        Start();
+        Bag("Amg111001", 2);
+        Bag("Amg111002", 1);
+        string screen = OpenToolBench();
+        Assert.Contains("Title \"工具台\"", screen);
+        Assert.Contains("Execute [button] <Begin_ON2>", Row(screen, "星际棒"));
+        Assert.Contains("<Begin_OFF>", Row(screen, "石斧"));
+
+        Run("click ONBtn");
+        Run("wait 0.5");
+        Assert.DoesNotContain("ONBtn", Row(Run("screen"), "星际棒"));
+        Run("click OFFBtn");
+        Run("wait 0.5");
+        Assert.Contains("ONBtn", Row(Run("screen"), "星际棒"));
+
+        int start = Game.PlayerData.GameTime;
+        Run("click Execute");
+        Assert.Equal(0, BagN("Amg111001") + BagN("Amg111002"));
+        Assert.Equal(start + 5, Cook.Times);
+        string row = Row(Run("screen"), "星际棒");
+        Assert.Contains("剩余：5", row);
+        Assert.DoesNotContain("Execute", row);
+
+        Pass(5);
+        Assert.Contains("Execute [button] <End_ON>", Row(Run("screen"), "星际棒"));
+        Run("click Execute");
+        Assert.Equal(1, StoreN("Amg112008"));
+        Assert.Equal(0, Cook.Times);
+        Assert.Contains("已拥有：1", Row(Run("screen"), "星际棒"));
+    }
+
+    [Fact]
+    public void StartIsRefusedWhenShortAndTakesBackpackBeforeWarehouse()
+    {
+        Start();
+        Bag("Amg111001", 1);
+        Store("Amg111002", 1);
+        Assert.Contains("<Begin_OFF>", Row(OpenToolBench(), "星际棒"));
+        Run("click Execute");
+        Assert.Equal(0, Cook.Times);
+        Assert.Equal(1, BagN("Amg111001"));
+
+        Run("click Close");
+        Run("wait 1");
+        Store("Amg111001", 3);
+        Assert.Contains("<Begin_ON2>", Row(OpenToolBench(), "星际棒"));
+        Run("click Execute");
+        Assert.NotEqual(0, Cook.Times);
+        Assert.Equal(0, BagN("Amg111001"));
+        Assert.Equal(2, StoreN("Amg111001"));
+        Assert.Equal(0, StoreN("Amg111002"));
+    }
+
+    [Fact]
+    public void CollectIntoFullWarehouseIsRefusedAndStaysReady()
+    {
+        Start();
+        Bag("Amg111001", 2);
+        Bag("Amg111002", 1);
+        OpenToolBench();
+        Run("click Execute");
+        Store("Amg111003", Game.WarehouseData.GirdNum - Game.WarehouseData.UseGirdNum);
+        Pass(5);
+        Run("click Execute");
+        Run("wait 0.5");
+        Assert.Contains("仓库已满", Run("screen"));
+        Assert.Equal(0, StoreN("Amg112008"));
+        Assert.NotEqual(0, Cook.Times);
+    }
+
+    [Fact]
+    public void RecipesUnlockByResearchOrByMaterialInWarehouse()
+    {
+        Start();
+        string screen = OpenToolBench();
+        Assert.Contains("<Lock>", Row(screen, "弹弓"));
+        Assert.Contains("<Lock>", Row(screen, "油灯"));
+        Run("click Close");
+        Run("wait 1");
+
+        Store("Amg111004", 1);
+        Run("click TechnologyBtn");
+        Run("wait 1");
+        Run("click Livelihood");
+        Run("click LivelihoodBody/Info1");
+        Run("click ResearchBtn");
+        Run("click ScienceWindow/Close");
+        Run("wait 1");
+        screen = OpenToolBench();
+        Assert.Contains("<Amg301004>", Row(screen, "弹弓"));
+        Assert.Contains("<Amg303011>", Row(screen, "油灯"));
+    }
+
+    [Fact]
+    public void AutoProductionPaysEachRunAndCollectsAllBatches()
+    {
+        Start();
+        Bag("Amg111001", 4);
+        Bag("Amg111002", 2);
+        OpenToolBench();
+        Run("click Self");
+        Assert.True(Cook.IsSelfMotion);
+        Assert.Equal(2, BagN("Amg111001"));
+        string row = Row(Run("screen"), "星际棒");
+        Assert.Contains("自动制造中", row);
+        Assert.Contains("Execute [button] <Begin_OFF>", row);
+
+        Pass(5);
+        Assert.Equal(1, Cook.OutputNum);
+        Assert.Equal(0, BagN("Amg111001"));
+        Pass(5);
+        Assert.False(Cook.IsSelfMotion);
+        Assert.Equal(2, Cook.OutputNum);
+        Run("wait 1");
+        Assert.Contains("SelfText \"可以领取\"", Row(Run("screen"), "星际棒"));
+
+        Run("click Self");
+        Assert.Equal(2, StoreN("Amg112008"));
+        Assert.Equal(0, Cook.OutputNum);
+    }
+
+    [Fact]
+    public void SecondSelfClickStopsAutoProductionWithoutRefund()
+    {
+        Start();
+        Bag("Amg111001", 2);
+        Bag("Amg111002", 1);
+        OpenToolBench();
+        Run("click Self");
+        Run("click Self");
+        Assert.False(Cook.IsSelfMotion);
+        Assert.Equal(0, Cook.Times);
+        Assert.Equal(0, BagN("Amg111001"));
+        Pass(10);
+        Assert.Equal(0, Cook.OutputNum);
+        Assert.Equal(0, StoreN("Amg112008"));
+    }
+
+    [Fact]
+    public void ResearchRaisesBuildCapAndOpensItsNextLevel()
+    {
+        Start();
+        Run("click TechnologyBtn");
+        Run("wait 1");
+        Assert.Contains("[ScienceWindow]", Run("screen"));
+        Run("click Info1");
+        Assert.Contains("DetailName \"氧气研究\"", Run("screen"));
+        Run("click ResearchBtn");
+        Assert.Contains("Sci10101", Game.ScienceData.StudyScienceIDs);
+        Assert.Equal(4, Game.BuildListData.BuildList["Arc100001"].MaxNumber);
+        string screen = Run("screen");
+        Assert.Contains("需要解锁氧气研究1", screen);
+        Assert.Contains("ResearchText \"研究\"", screen);
+
+        Run("click ResearchBtn");
+        Assert.Equal(5, Game.BuildListData.BuildList["Arc100001"].MaxNumber);
+        Assert.Contains("ResearchText \"已研究\"", Run("screen"));
+    }
+
+    [Fact]
+    public void ResearchFollowsPrerequisitesNotDaysAlreadySurvived()
+    {
+        Start();
+        Game.PlayerData.GameTime = 480;
+        Run("wait 3");
+        Assert.Equal(1, PlayerPrefs.GetInt("Archive1"));
+        Run("click TechnologyBtn");
+        Run("wait 1");
+        Run("click Info1");
+        Assert.Contains("ResearchText \"研究\"", Run("screen"));
+
+        Run("click Manage");
+        Run("click ManageBody/Info2");
+        string screen = Run("screen");
+        Assert.Contains("需要建造小屋1个", screen);
+        Assert.Contains("ResearchBtn [button off]", screen);
+        Run("click ResearchBtn");
+        Assert.DoesNotContain("Sci20102", Game.ScienceData.StudyScienceIDs);
+    }
+
+    [Fact]
+    public void RepairAirshipThenLeaveWipesTheSlot()
+    {
+        Start();
+        Bag("Amg111001", 5);
+        Bag("Amg111002", 5);
+        Bag("Amg111003", 5);
+        Bag("Amg111004", 2);
+        Store("Amg111004", 3);
+        Run("tap 3.5 1.5");
+        Run("wait 1");
+        Assert.Contains("[FeiChuanWindow]", Run("screen"));
+        Run("click AirShip01");
+        Run("click RepairBtn");
+        Run("click Close");
+        Run("wait 20");
+        Run("tap 3.5 1.5");
+        Run("wait 1");
+        foreach (string part in new[] { "AirShip04", "AirShip03" })
+        {
+            Assert.Contains("not a raycast target", Run("click StartBtn"));
+            Run("click " + part);
+            Run("click RepairBtn");
+        }
+        Assert.Equal(0, BagN("Amg111004") + StoreN("Amg111004"));
+        Run("click AirShip02");
+        Run("click RepairBtn");
+        Assert.True(Game.AirShipData.GetIsStart());
+        Assert.Equal(0, BagN("Amg111001") + BagN("Amg111002") + BagN("Amg111003"));
+
+        Game.SaveData();
+        Run("click StartBtn");
+        Run("wait 3");
+        Run("click CloseBG");
+        Assert.Contains("[GameOverWindow]", Run("screen"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Archive1"));
+        Run("wait 10");
+        Run("click CloseBG");
+        Run("wait 2");
+        Assert.Contains("[LoginWindow]", Run("screen"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("Archive1"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Record", "Archive1AirShipData.json")));
+    }
+
+    [Fact]
+    public void AirshipRepairIsRefusedWithoutParts()
+    {
+        Start();
+        Bag("Amg111001", 4);
+        Run("tap 3.5 1.5");
+        Run("wait 1");
+        Run("click AirShip01");
+        Assert.Contains("Num \"<color=#B9382C>4</color>/5\"", Run("screen"));
+        Run("click RepairBtn");
+        Assert.Contains("Tips [button]", Run("screen"));
+        Assert.False(Game.AirShipData.AirShipDic["AirShip01"]);
+        Assert.Equal(4, BagN("Amg111001"));
+    }
+}
