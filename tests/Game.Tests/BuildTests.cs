@@ -4,18 +4,6 @@ using Xunit;
 
 public class BuildTests : GameTest
 {
-    // A new game with the tutorial skipped the player's way; the player stands at (0, -2).
-    static void StartGame()
-    {
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click CloseGuide");
-        Run("wait 2");
-        Run("click Close");
-        Run("wait 1");
-    }
-
     static void Give(string id, int n) => Game.BackpackData.AddItem(id, n, false);
 
     static int Have(string id) => BuildIconDrag.GetHaveCount(id);
@@ -62,7 +50,7 @@ public class BuildTests : GameTest
     [Fact]
     public void BuildBar_TapOxygenMachineAndOk_PlacesItAndSpendsWood()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         Give("Amg111001", 3);
         Run("click BuildBtn");
         Run("wait 1");
@@ -82,7 +70,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Place_WithoutMaterials_ShowsHintAndSpendsNothing()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         Give("Amg111001", 1);
         Run("click BuildBtn");
         Run("wait 1");
@@ -102,7 +90,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Place_OkIsOff_OutsideOxygenRangeOrFarFromPlayer()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 3);
         Run("down Arc100016");
@@ -128,7 +116,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Place_HouseInRange_RaisesPopulationCapAndLinksItsOxygenSource()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 3);
         Place("Arc100016", 3, -1);
@@ -142,7 +130,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Place_AtCap_IconNoLongerStartsPlacing()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111002", 4);
         Run("click GongNeng");
@@ -159,7 +147,7 @@ public class BuildTests : GameTest
     [Fact]
     public void LongPress_HouseThenDelete_RemovesItAndRefundsWreck()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 3);
         Place("Arc100016", 3, -1);
@@ -182,7 +170,7 @@ public class BuildTests : GameTest
     [Fact]
     public void LongPress_MoveThenOk_SavesNewPlace_AndShortPressDoesNotPickUp()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Run("click BuildBtn");
         Run("hold 0.5 0.5 0.5");
@@ -202,7 +190,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Demolish_IsRefused_ForOxygenSourceWithDependantsStaffedOrOverPopulated()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 3);
         Give("Amg111002", 2);
@@ -236,7 +224,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Tap_Toolbox_OpensItsCraftingWindow()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 2);
         Give("Amg111003", 1);
@@ -253,7 +241,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Tap_RoutesByKind_FightPlatformStationHouseTimeMachineAirship()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 3);
         Give("Amg111002", 4);
@@ -288,7 +276,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Staff_RocketPad_AssignsIdleNativeAndWorkOpensCrafting()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111002", 2);
         Give("Amg111004", 2);
@@ -314,7 +302,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Staff_NoIdleNative_Tips_AndReleaseFreesTheWorker()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111002", 2);
         Give("Amg111004", 2);
@@ -342,7 +330,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Working_OxygenMachineProducesEveryEightSeconds_AndNativesBreathe()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         int o2 = Resource("Amg101002");
         Run("wait 8");
@@ -359,7 +347,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Working_ConsumerWithoutWarehouseStock_IdlesWithoutStoppingProduction()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 2);
         Give("Amg111002", 4);
@@ -387,7 +375,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Working_WarningShowsWhileAResourceIsEmpty_AndHidesWhenAllAreUp()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Run("wait 8");
         Assert.True(HPWarning);
@@ -400,7 +388,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Upgrade_House_SpendsNextLevelCostAndReplacesIt()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 8);
         Give("Amg111002", 2);
@@ -430,7 +418,7 @@ public class BuildTests : GameTest
     [Fact]
     public void Upgrade_WithoutMaterials_ShowsTipsAndChangesNothing()
     {
-        StartGame();
+        EnterGameSkippingGuide();
         PlaceOxygenMachine();
         Give("Amg111001", 7);
         Place("Arc100016", 3, -1);

@@ -6,18 +6,6 @@ using Xunit;
 // Jobs 21-23 and 31: crafting stations, auto-production, research, airship repair and ending.
 public class CraftTests : GameTest
 {
-    // Enters slot 1 and skips the tutorial as the player can.
-    static void Start()
-    {
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click CloseGuide");
-        Run("wait 1");
-        Run("click Close");
-        Run("wait 1");
-    }
-
     // A tool bench (Arc100028, station GJT) as a saved game restores it, then tapped open.
     static string OpenToolBench()
     {
@@ -53,7 +41,7 @@ public class CraftTests : GameTest
     [Fact]
     public void CraftAtToolBenchSpendsMaterialsThenCollectsIntoWarehouse()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 2);
         Bag("Amg111002", 1);
         string screen = OpenToolBench();
@@ -87,7 +75,7 @@ public class CraftTests : GameTest
     [Fact]
     public void StartIsRefusedWhenShortAndTakesBackpackBeforeWarehouse()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 1);
         Store("Amg111002", 1);
         Assert.Contains("<Begin_OFF>", Row(OpenToolBench(), "星际棒"));
@@ -109,7 +97,7 @@ public class CraftTests : GameTest
     [Fact]
     public void CollectIntoFullWarehouseIsRefusedAndStaysReady()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 2);
         Bag("Amg111002", 1);
         OpenToolBench();
@@ -126,7 +114,7 @@ public class CraftTests : GameTest
     [Fact]
     public void RecipesUnlockByResearchOrByMaterialInWarehouse()
     {
-        Start();
+        EnterGameSkippingGuide();
         string screen = OpenToolBench();
         Assert.Contains("<Lock>", Row(screen, "弹弓"));
         Assert.Contains("<Lock>", Row(screen, "油灯"));
@@ -149,7 +137,7 @@ public class CraftTests : GameTest
     [Fact]
     public void AutoProductionPaysEachRunAndCollectsAllBatches()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 4);
         Bag("Amg111002", 2);
         OpenToolBench();
@@ -177,7 +165,7 @@ public class CraftTests : GameTest
     [Fact]
     public void SecondSelfClickStopsAutoProductionWithoutRefund()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 2);
         Bag("Amg111002", 1);
         OpenToolBench();
@@ -194,7 +182,7 @@ public class CraftTests : GameTest
     [Fact]
     public void ResearchRaisesBuildCapAndOpensItsNextLevel()
     {
-        Start();
+        EnterGameSkippingGuide();
         Run("click TechnologyBtn");
         Run("wait 1");
         Assert.Contains("[ScienceWindow]", Run("screen"));
@@ -215,7 +203,7 @@ public class CraftTests : GameTest
     [Fact]
     public void ResearchFollowsPrerequisitesNotDaysAlreadySurvived()
     {
-        Start();
+        EnterGameSkippingGuide();
         Game.PlayerData.GameTime = 480;
         Run("wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("Archive1"));
@@ -236,7 +224,7 @@ public class CraftTests : GameTest
     [Fact]
     public void RepairAirshipThenLeaveWipesTheSlot()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 5);
         Bag("Amg111002", 5);
         Bag("Amg111003", 5);
@@ -280,7 +268,7 @@ public class CraftTests : GameTest
     [Fact]
     public void AirshipRepairIsRefusedWithoutParts()
     {
-        Start();
+        EnterGameSkippingGuide();
         Bag("Amg111001", 4);
         Run("tap 3.5 1.5");
         Run("wait 1");

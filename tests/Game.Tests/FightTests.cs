@@ -23,13 +23,7 @@ public class FightTests : GameTest
     static void StartGame()
     {
         UnityEngine.Random.InitState(7);
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click CloseGuide");
-        Run("wait 1");
-        Run("click Close");
-        Run("wait 1");
+        EnterGameSkippingGuide();
     }
 
     static void Tap(Vector3 p) => Run(FormattableString.Invariant($"tap {p.x} {p.z}"));

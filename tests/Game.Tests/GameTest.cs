@@ -30,6 +30,18 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
+    // A new game in slot 1 with the tutorial skipped the player's way; the player stands at (0, -2).
+    protected static void EnterGameSkippingGuide()
+    {
+        EnterGame();
+        Run("click JumpOver");
+        Run("wait 1");
+        Run("click CloseGuide");
+        Run("wait 2");
+        Run("click Close");
+        Run("wait 1");
+    }
+
     protected static void CloseTestPeriodBox()
     {
         while (UIManager.s_UIs.ContainsKey("MessageBoxWindow"))

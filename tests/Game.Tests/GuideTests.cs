@@ -9,18 +9,6 @@ public class GuideTests : GameTest
 
     static string Step => Game.GuideData.Task.CurGuideID;
 
-    // A new game with the tutorial skipped the player's way.
-    static void SkipGuide()
-    {
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click CloseGuide");
-        Run("wait 1");
-        Run("click Close");
-        Run("wait 1");
-    }
-
     static string Gm(string text)
     {
         Run("type Input " + text);
@@ -121,7 +109,7 @@ public class GuideTests : GameTest
     [Fact]
     public void HelpTabsShowTheirPagesAndPagesTurn()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click HelpBtn");
         Run("wait 1");
         var help = (HelpWindow)UIManager.s_UIs["HelpWindow"][0];
@@ -147,7 +135,7 @@ public class GuideTests : GameTest
     [Fact]
     public void ManualTabsListEntriesAndSearchFindsWhereAnItemComesFrom()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click ManualBtn");
         Run("wait 1");
         string screen = Run("screen");
@@ -176,7 +164,7 @@ public class GuideTests : GameTest
     [Fact]
     public void HoldingAStatIconShowsItsTooltipForAWhile()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("down HP");
         Assert.Contains("CurHP \"生命：100/100\"", Run("screen"));
         Run("up HP");
@@ -194,7 +182,7 @@ public class GuideTests : GameTest
     [Fact]
     public void GmConsoleGrantsItemsAndSetsStats()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click GM");
         Assert.Contains("TiShi \"成功\"", Gm("Amg111004+5+1"));
         Assert.Equal(7, Game.BackpackData.GetItemCount("Amg111004"));
@@ -211,7 +199,7 @@ public class GuideTests : GameTest
     [Fact]
     public void GmConsoleRefusesUnknownItemsAndBadFormats()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click GM");
         Assert.Contains("TiShi \"没有该物品\"", Gm("飞碟+1+1"));
         Assert.Contains("TiShi \"格式不对\"", Gm("Amg111004+4+3"));
@@ -226,7 +214,7 @@ public class GuideTests : GameTest
     [Fact]
     public void NativeArrivesAndIsRecruitedIntoThePopulation()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         GameObject native = NativeArrives();
         Assert.NotNull(native);
         Assert.True(Data.isHaveNatives);
@@ -246,7 +234,7 @@ public class GuideTests : GameTest
     [Fact]
     public void RecruitIsRefusedWithoutRoomOrWhenThePopulationIsFull()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         GameObject native = NativeArrives();
         Run("click " + native.name);
         Run("click Recruit");
@@ -265,7 +253,7 @@ public class GuideTests : GameTest
     [Fact]
     public void DrivenAwayNativeWalksOffAndIsRemoved()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         GameObject native = NativeArrives();
         Run("click " + native.name);
         Run("click DriveAway");
@@ -280,7 +268,7 @@ public class GuideTests : GameTest
     [Fact]
     public void NativeDropsItemsWhileItStays()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         NativeArrives();
         int before = Run("world Item").Split('\n').Length;
         Run("wait 63");
@@ -291,7 +279,7 @@ public class GuideTests : GameTest
     [Fact]
     public void VisitorComesToAnOxygenBaseAndLendsItsBuffForItsStay()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click GM");
         Gm("Amg111001+2+1");
         Run("click GMWindow/Close");
@@ -322,7 +310,7 @@ public class GuideTests : GameTest
     [Fact]
     public void CampShowsOnePersonForEachCon0017Idlers()
     {
-        SkipGuide();
+        EnterGameSkippingGuide();
         Data.IdlerNumber = 4;
         Run("wait 0.5");
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("CampNPC").Length);

@@ -11,10 +11,7 @@ public class ItemTests : GameTest
     // A new game with the tutorial skipped as the player can, and the starting backpack emptied.
     static void StartGame()
     {
-        EnterGame();
-        Run("click JumpOver"); Run("wait 1");
-        Run("click CloseGuide"); Run("wait 1");
-        Run("click BaseOperateWindow/Close"); Run("wait 1");
+        EnterGameSkippingGuide();
         foreach (var kv in Bag.Items().ToList()) Bag.RemoveItem(kv.Key, kv.Value.goodsCount);
     }
 

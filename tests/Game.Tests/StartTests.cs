@@ -5,14 +5,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    // The player skips the tutorial the way the comic offers it.
-    static void SkipGuide()
-    {
-        Run("click JumpOver"); Run("wait 1");
-        Run("click CloseGuide"); Run("wait 1");
-        Run("click Close"); Run("wait 1");
-    }
-
     static void OpenArchive() { UIManager.OpenUIWindow<ArchiveWindow>(); Run("wait 0.5"); }
 
     static void OpenSetting() { UIManager.OpenUIWindow<SettingWindow>(); Run("wait 0.5"); }
@@ -75,8 +67,7 @@ public class StartTests : GameTest
     [Fact]
     public void BackAtTheTitleTheSavedSlotShowsAndASecondSlotStarts()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click Quit"); Run("wait 0.5");
         Run("click SaveQuit"); Run("wait 1");
         Assert.Contains("[LoginWindow]", Run("screen"));
@@ -94,8 +85,7 @@ public class StartTests : GameTest
     [Fact]
     public void ADeathShowsInTheDeathRecord()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         // What Timekeeping does when hunger is at 0.
         Game.PlayerData.HP = 0;
         GlobalEvent.DispatchEvent(UIEventType.RefreshHP, DiedCause.Hunger);
@@ -149,8 +139,7 @@ public class StartTests : GameTest
         OpenSetting();
         Run("click Joystick");
         Run("click Close"); Run("wait 0.5");
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("stick 1 0"); Run("wait 1"); Run("stick 0 0");
         Assert.True(Game.player.transform.position.x > 2);
     }
@@ -158,8 +147,7 @@ public class StartTests : GameTest
     [Fact]
     public void QuitPausesTheGameAndCloseResumesIt()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("click Quit"); Run("wait 0.5");
         Assert.StartsWith("[QuitWindow]", Run("screen"));
         Assert.Equal(0f, Time.timeScale);
@@ -173,8 +161,7 @@ public class StartTests : GameTest
     [Fact]
     public void ASavedGameKeepsItsDayAfterARestart()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         Game.PlayerData.GameTime = 500;
         Run("click Quit"); Run("wait 0.5");
         Run("click Save"); Run("wait 0.5");
@@ -189,8 +176,7 @@ public class StartTests : GameTest
     [Fact]
     public void SaveAndQuitKeepsThePlayersPlace()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         Run("hold -3 -6 1"); Run("wait 2");
         Vector3 place = Game.player.transform.position;
         Assert.NotEqual(new Vector3(0, 0, -2), place);
@@ -203,8 +189,7 @@ public class StartTests : GameTest
     [Fact]
     public void ANewDayStoresTheDayAndSaves()
     {
-        EnterGame();
-        SkipGuide();
+        EnterGameSkippingGuide();
         float energy = Game.PlayerData.EnergyValue;
         Game.PlayerData.GameTime = 480;
         Run("wait 0.2");

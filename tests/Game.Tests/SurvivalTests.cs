@@ -8,18 +8,6 @@ public class SurvivalTests : GameTest
 {
     static PlayerData Data => Game.PlayerData;
 
-    // A game with the tutorial skipped the player's way.
-    static void Start()
-    {
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click CloseGuide");
-        Run("wait 1");
-        Run("click Close");
-        Run("wait 1");
-    }
-
     static void Gm(string text)
     {
         Run("click GM");
@@ -58,7 +46,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void ClockTurnsDayNightAndSeasons()
     {
-        Start();
+        EnterGameSkippingGuide();
         GameObject light = PlaceO2Machine().transform.Find("Light").gameObject;
         int time = Data.GameTime;
         Run("wait 2");
@@ -88,7 +76,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void PolarSeasonsOverrideTheNightLights()
     {
-        Start();
+        EnterGameSkippingGuide();
         GameObject light = PlaceO2Machine().transform.Find("Light").gameObject;
         Data.GameTime = 3 * 480 + 270;
         Assert.Equal(GameDayState.Night, Data.CurrGameDayState);
@@ -122,7 +110,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void StarvingShowsOnTheBarsAndKills()
     {
-        Start();
+        EnterGameSkippingGuide();
         ToDay(1);
         Gm("饥饿+36");
         Image bar = GameObject.Find("FullDegreesAmount").GetComponent<Image>();
@@ -148,7 +136,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void OxygenDrainsOutsideTheBase()
     {
-        Start();
+        EnterGameSkippingGuide();
         PlaceO2Machine();
         Gm("Amg303000+1+1");
         Assert.Equal(1, Data.InO2Range);
@@ -175,7 +163,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void AnEmptyTankGivesWayToTheNext()
     {
-        Start();
+        EnterGameSkippingGuide();
         PlaceO2Machine();
         Gm("Amg303000+1+1");
         Gm("Amg303009+1+1");
@@ -190,7 +178,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void ComingBackToTheBaseStopsTheOxygenDrain()
     {
-        Start();
+        EnterGameSkippingGuide();
         PlaceO2Machine();
         Gm("Amg303000+1+1");
         Run("hold 12 -2 2");
@@ -203,7 +191,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void HoldingTheScreenWalksAndTheCameraFollows()
     {
-        Start();
+        EnterGameSkippingGuide();
         Run("hold 10 -2 2");
         Vector3 pos = Game.player.transform.position;
         Assert.True(pos.x > 5);
@@ -214,7 +202,7 @@ public class SurvivalTests : GameTest
     public void TheJoystickWalksWhenChosen()
     {
         PlayerPrefs.SetInt("Joystick", 1);
-        Start();
+        EnterGameSkippingGuide();
         Vector3 pos = Game.player.transform.position;
         Run("stick 0 1");
         Run("wait 1");
@@ -228,7 +216,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void TappingAMonsterOrAnItemTargetsIt()
     {
-        Start();
+        EnterGameSkippingGuide();
         GameObject monster = GameObject.FindGameObjectWithTag("Enemy");
         Tap(monster);
         Assert.Same(monster, Game.player.Target);
@@ -248,7 +236,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void WalkingOntoALandExploresIt()
     {
-        Start();
+        EnterGameSkippingGuide();
         Run("hold 20 -2 9");
         Land land = Game.player.PlayerLand;
         Assert.Equal(new Vector3(64, 0, 0), land.transform.position);
