@@ -1265,7 +1265,7 @@ public class CookingInfo : MonoBehaviour
                     {
                         ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(item);
                         GameManager.Instance.WarehouseData.AddItem(itemTable.m_key, itemTable.m_Type, list[item]);
-                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(itemTable.m_Tid), CookTable.m_OutputNum[0]));
+                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(itemTable.m_Tid), list[item]));
                     }
                     // Collecting in LRXW gives back the idlers that were taken when the hunt
                     // started.
@@ -1405,7 +1405,7 @@ public class CookingInfo : MonoBehaviour
                 else if (GameManager.Instance.WarehouseData.UseGirdNum + CookTable.m_OutputNum[0] * cook.OutputNum <= GameManager.Instance.WarehouseData.GirdNum)//判断仓库容量
                 {
                     GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"),
-                        GameManager.Instance.GetLanguageByString(itemTable.m_Tid), CookTable.m_OutputNum[0]));
+                        GameManager.Instance.GetLanguageByString(itemTable.m_Tid), CookTable.m_OutputNum[0] * cook.OutputNum));
                     GameManager.Instance.WarehouseData.AddItem(itemTable.m_key, itemTable.m_Type, CookTable.m_OutputNum[0] * cook.OutputNum);
                     cook.Times = 0;
                     cook.OutputNum = 0;
@@ -1451,7 +1451,7 @@ public class CookingInfo : MonoBehaviour
                     {
                         ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(item);
                         GameManager.Instance.WarehouseData.AddItem(itemTable.m_key, itemTable.m_Type, list[item] * cook.OutputNum);
-                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(((ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemTable.m_key)).m_Tid), CookTable.m_OutputNum[0]));
+                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(((ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemTable.m_key)).m_Tid), list[item] * cook.OutputNum));
                     }
                     cook.Times = 0;
                     cook.OutputNum = 0;

@@ -434,4 +434,112 @@ public class BuildTests : GameTest
         Assert.Equal(4, Have("Amg111001"));
         Assert.Equal(2, Game.PlayerData.MaxPopulation);
     }
+
+    [Fact]
+    public void BuildBar_LongPressIcon_ShowsRequirementsUntilRelease()
+    {
+        EnterGameSkippingGuide();
+        Give("Amg111001", 1);
+        Run("click BuildBtn");
+        Run("wait 1");
+        Run("down Arc100005");
+        Run("wait 1");
+        string screen = Run("screen");
+        Assert.Contains("BuildExplain \"产出电力\"", screen);
+        Assert.Contains("Name \"木材\"", screen);
+        Assert.Contains("Num \"1/2\"", screen);
+        Assert.Contains("Name \"石块\"", screen);
+        Assert.Contains("Num \"0/1\"", screen);
+        Run("up Arc100005");
+        Assert.DoesNotContain("BuildExplain", Run("screen"));
+        Assert.Null(Game.CurrBuild);
+    }
+
+    // Walks the player onto the start land's water spot and returns where it lies.
+    static Vector3 WalkToWaterSpot()
+    {
+        Vector3 spot = GameObject.FindGameObjectWithTag("Water").transform.position;
+        Run(System.FormattableString.Invariant($"hold {spot.x} {spot.z} 0.1"));
+        Run("wait 13");
+        Game.player.PlayerLand.ClearMonster();
+        return spot;
+    }
+
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.ToString());
+
+    [Fact]
+    public void WaterFilter_OnAWaterSpot_SendsABubbleThatBringsBackWater()
+    {
+        EnterGameSkippingGuide();
+        Vector3 spot = GameObject.FindGameObjectWithTag("Water").transform.position;
+        Game.player.PlayerLand.ClearMonster();
+        string dbg = spot + Run(System.FormattableString.Invariant($"hold {spot.x} {spot.z} 0.1"));
+        for (int k = 0; k < 13; k++) { Run("wait 1"); dbg += "|" + Game.player.transform.position + Game.player.GetComponent<UnityEngine.AI.NavMeshAgent>().destination + Game.player.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped; }
+        Game.player.PlayerLand.ClearMonster();
+        Give("Amg111002", 2);
+        Run("click BuildBtn");
+        Run("wait 1");
+        Run("down Arc100008");
+        Run(System.FormattableString.Invariant($"drag Arc100008 world {spot.x} {spot.z}"));
+        Run("up Arc100008");
+        Run("wait 0.5");
+        dbg += spot + " " + Game.player.transform.position + Game.CurrBuild?.transform.position + Game.Buildinfo.RangeCode.IsLayDown + Run("world") ;
+        Run("click OK");
+        Run("wait 1");
+        FBuildData filter = Record("Arc100008");
+        Assert.True(filter != null, dbg);
+        Vector3 slot = filter.Pos + new Vector3(1.54f, 0.19f, 2f);
+        Assert.Single(Run("world WaterItem").Split('\n'));
+        Transform bubble = GameObject.FindGameObjectWithTag("WaterItem").transform;
+        Near(slot, bubble.position);
+        WaterItem item = Game.waterData.WaterDatas.Values.Single();
+        Assert.Equal(filter.UUID.ToString(), item.BelongUUID);
+        Run("wait 61");
+        Assert.InRange(item.State, 2, 3);
+        for (int i = 0; i < 120 && Resource("Amg101004") == 0; i++)
+        {
+            Run("wait 1");
+        }
+        Assert.Equal(5, Resource("Amg101004"));
+        Assert.Equal(1, item.State);
+        Near(slot, bubble.position);
+        Run("down HP");
+        Assert.Contains("CurWater \"水：5\"", Run("screen"));
+    }
+
+    [Fact]
+    public void Place_WaterFilterOnlyOverWater_NothingElseOverIt_AndItCannotMove()
+    {
+        EnterGameSkippingGuide();
+        Vector3 spot = WalkToWaterSpot();
+        Give("Amg111001", 2);
+        Give("Amg111002", 2);
+        Run("click BuildBtn");
+        Run("wait 1");
+        DragOut("Arc100001", spot);
+        Assert.Contains("OK [button off]", Run("screen"));
+        Run("click Close");
+        Run("wait 1");
+        DragOut("Arc100008", spot - spot.normalized * 4);
+        Assert.Contains("OK [button off]", Run("screen"));
+        // Where Build.MoveBuild puts it while the finger drags.
+        Game.CurrBuild.transform.position = new Vector3(spot.x, 0.1f, spot.z);
+        Run("wait 0.2");
+        Assert.Contains("OK [button]", Run("screen"));
+        Run("click OK");
+        Run("wait 1");
+        Assert.Equal(1, CurNumber("Arc100008"));
+        Run("click BuildBtn");
+        Run(System.FormattableString.Invariant($"hold {spot.x} {spot.z} 1.2"));
+        Assert.Contains("Content \"此建筑不能移动\"", Run("screen"));
+        Assert.Null(Game.CurrBuild);
+    }
+
+    static void DragOut(string icon, Vector3 to)
+    {
+        Run("down " + icon);
+        Run(System.FormattableString.Invariant($"drag {icon} world {to.x} {to.z}"));
+        Run("up " + icon);
+        Run("wait 0.5");
+    }
 }

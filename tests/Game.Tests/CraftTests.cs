@@ -279,4 +279,146 @@ public class CraftTests : GameTest
         Assert.False(Game.AirShipData.AirShipDic["AirShip01"]);
         Assert.Equal(4, BagN("Amg111001"));
     }
+
+    // A production station restored as a saved game does, then tapped open.
+    static string Station(string id, int x, int z = -4)
+    {
+        var data = new FBuildData { UUID = IdGenerater.GenerateId(), BuildID = id, LV = 1, Pos = new Vector3(x, 0, z) };
+        Game.BuildData.UpDataValue(data);
+        Game.CreateBuildFromShop(id, true, data);
+        Run("wait 0.2");
+        return Tap(x, z);
+    }
+
+    static string Tap(int x, int z = -4)
+    {
+        Run($"tap {x} {z}");
+        Run("wait 1");
+        return Run("screen");
+    }
+
+    static void CloseStation()
+    {
+        Run("click CookingWindow/Close");
+        Run("wait 1");
+    }
+
+    [Fact]
+    public void PowerWorkshopCountsAndSpendsEnergyAsASpecialResource()
+    {
+        EnterGameSkippingGuide();
+        Game.SpecialResourceData.AddSpecialResource("Amg101010", 1);
+        Bag("Amg111004", 1);
+        string screen = Station("Arc100021", 6);
+        Assert.Contains("Title \"电力工坊\"", screen);
+        Assert.Contains("MatNum \"<color=#DC3300>1</color> <color=#464C15>/ 2</color>\"", screen);
+        Assert.Contains("Execute [button] <Begin_OFF>", screen);
+        CloseStation();
+
+        Game.SpecialResourceData.AddSpecialResource("Amg101010", 1);
+        int parts = BagN("Amg111004");
+        screen = Tap(6);
+        Assert.Contains("ExecuteText \"<color=#773800>开始</color>\"", screen);
+        Run("click Execute");
+        Assert.Equal(0, Game.SpecialResourceData.GetValue("Amg101010"));
+        Assert.Equal(parts - 1, BagN("Amg111004"));
+        Assert.NotEqual(0, Game.CookData.Cooks["Mic10301"].Times);
+    }
+
+    [Fact]
+    public void FoodStationsNameTheirWorkAndShowTheFoodsEffects()
+    {
+        EnterGameSkippingGuide();
+        var stations = new[]
+        {
+            ("Arc100023", "药物室", "铸造", new[] { "免疫力+20" }),
+            ("Arc100024", "养殖场", "铸造", new[] { "饱食度+10" }),
+            ("Arc100025", "烹饪台", "制作", new[] { "饱食度+40", "免疫力+5" }),
+            ("Arc100026", "种植盒", "开始种植", new[] { "饱食度+20", "免疫力+5" }),
+        };
+        int x = 6;
+        foreach (var (id, title, work, effects) in stations)
+        {
+            string screen = Station(id, x);
+            x += 3;
+            Assert.Contains($"Title \"{title}\"", screen);
+            Assert.Contains($"ExecuteText \"<color=#3F3F3F>{work}</color>\"", screen);
+            foreach (string effect in effects) Assert.Contains($"Value \"{effect}\"", screen);
+            CloseStation();
+        }
+    }
+
+    [Fact]
+    public void HuntingLodgeBorrowsIdlersAndReturnsThemWithTheCatch()
+    {
+        EnterGameSkippingGuide();
+        Game.PlayerData.IdlerNumber = 1;
+        string screen = Station("Arc100022", 6);
+        Assert.Contains("Output \"空闲人口不足：1/2\"", screen);
+        Assert.Contains("Execute [button] <Begin_OFF>", screen);
+        CloseStation();
+
+        Game.PlayerData.IdlerNumber = 2;
+        screen = Tap(6);
+        Assert.Contains("Harvest \"产物\"", screen);
+        Assert.Contains("MatNum \"x2\"", screen);
+        Assert.DoesNotContain("MaterialList", screen);
+        Run("click Execute");
+        Assert.Equal(0, Game.PlayerData.IdlerNumber);
+        Pass(20);
+        Assert.Contains("ExecuteText \"<color=#F2FF69>可以领取</color>\"", Run("screen"));
+        Run("click Execute");
+        Assert.Equal(2, Game.PlayerData.IdlerNumber);
+        Assert.Equal(2, StoreN("Amg112001"));
+        Assert.Equal(1, StoreN("Amg111003"));
+        Assert.Equal("获得纤维×1", GUIData.Notices[^1]);
+        Assert.Equal(0, Game.CookData.Cooks["Mic10401"].Times);
+    }
+
+    [Fact]
+    public void ArmouryAndGearStoreShowTheEquipmentsBaseStats()
+    {
+        EnterGameSkippingGuide();
+        string screen = Station("Arc100029", 6);
+        Assert.Contains("Title \"武器库\"", screen);
+        Assert.Contains("Value \"攻击+6\"", screen);
+        CloseStation();
+        screen = Station("Arc100030", 9);
+        Assert.Contains("Title \"装备库\"", screen);
+        Assert.Contains("Value \"防御+4\"", screen);
+    }
+
+    [Fact]
+    public void TrainingCampTurnsAnIdlerIntoACompanion()
+    {
+        EnterGameSkippingGuide();
+        Game.PlayerData.IdlerNumber = 1;
+        Bag("Amg112006", 2);
+        int berries = BagN("Amg112006");
+        string screen = Station("Arc100031", 6);
+        Assert.Contains("Title \"训练营\"", screen);
+        Assert.Contains("ExecuteText \"<color=#773800>训练</color>\"", screen);
+        Run("click Execute");
+        Assert.Equal(0, Game.PlayerData.IdlerNumber);
+        Assert.Equal(berries - 2, BagN("Amg112006"));
+        Pass(10);
+        Run("click Execute");
+        Assert.Equal(1, Game.ManData.ManDic["Amg103001"]);
+        Assert.Equal(0, StoreN("Amg103001"));
+        Assert.Equal(0, Game.PlayerData.IdlerNumber);
+    }
+
+    [Fact]
+    public void PressingARecipeMaterialShowsWhereItComesFromUntilRelease()
+    {
+        EnterGameSkippingGuide();
+        OpenToolBench();
+        Run("down MatIcon");
+        Run("wait 0.4");
+        string screen = Run("screen");
+        Assert.Contains("TipsName \"材料：木材\"", screen);
+        Assert.Contains("TipsMode \"来源：采集", screen);
+        Run("up MatIcon");
+        Assert.DoesNotContain("TipsName", Run("screen"));
+    }
 }

@@ -298,8 +298,13 @@ public class FightTests : GameTest
         Run("wait 1.5");
         FightMonster foe = UnityEngine.Object.FindObjectOfType<FightMonster>();
         Assert.NotNull(foe);
-        Tap(foe.transform.position);
-        Assert.True(WaitFor(() => foe == null, 30));
+        // A hit can knock the player out of the fight; the player taps the foe again, as a person would.
+        for (int i = 0; i < 15 && foe != null; i++)
+        {
+            Tap(foe.transform.position);
+            WaitFor(() => foe == null, 2);
+        }
+        Assert.True(foe == null);
         Run("wait 0.2");
     }
 

@@ -28,13 +28,36 @@ public class GuideTests : GameTest
 
     // ---- Job 36: tutorial and guide ----
 
+    // The player waits for the bubbles until the guide reaches STEP.
+    static void Until(string step)
+    {
+        for (int i = 0; i < 120 && Step != step; i++) Run("wait 0.5");
+        Assert.Equal(step, Step);
+    }
+
+    // Drags a building from the open build bar to (X, Z) and presses OK.
+    static void Place(string icon, string x, string z)
+    {
+        Run("down " + icon);
+        Run($"drag {icon} world {x} {z}");
+        Run("up " + icon);
+        Run("wait 0.5");
+        Run("click OK");
+    }
+
+    static void TapItem(string id)
+    {
+        Vector3 p = GameObject.FindGameObjectsWithTag("Item").First(g => g.GetComponent<ItemInfo>().ItemId == id).transform.position;
+        Run(System.FormattableString.Invariant($"tap {p.x} {p.z}"));
+    }
+
     [Fact]
-    public void NewGameComicThenContinueRunsTheGuideWithDialoguesAndWalkingNatives()
+    public void TheTutorialPlaysFromTheComicToItsEndAndTheWorldResets()
     {
         EnterGame();
-        string comic = Run("screen");
-        Assert.StartsWith("[ComicInsetWindow]", comic);
-        Assert.Contains("Pages \"1 / 5\"", comic);
+        string screen = Run("screen");
+        Assert.StartsWith("[ComicInsetWindow]", screen);
+        Assert.Contains("Pages \"1 / 5\"", screen);
         Run("click NextPage");
         Run("wait 1");
         Assert.Contains("Pages \"2 / 5\"", Run("screen"));
@@ -45,18 +68,186 @@ public class GuideTests : GameTest
         Run("wait 1");
         Assert.Equal("Task00101", Step);
         Assert.Equal(2, Run("world").Split('\n').Count(l => l.StartsWith("Engonus")));
-        Run("wait 5");
-        Assert.Equal("Task00102", Step);
+        Until("Task00102");
         Assert.Contains("PaoPaoText \"土著：你是谁？\"", Run("screen"));
-        Run("wait 22");
-        Assert.Equal("Task00109", Step);
+        Until("Task00109");
         Assert.DoesNotContain("Engonus", Run("world"));
         Assert.Contains("LeftText \"用摇杆移动\"", Run("screen"));
         Run("stick 1 0");
         Run("wait 0.5");
         Run("stick 0 0");
-        Assert.Equal("Task00110", Step);
-        Assert.False(Game.DeathRecordData.IsGuideOver);
+        // 2: the base, built the way the bubbles and pointers ask.
+        Until("Task00203");
+        Assert.Contains("PaoPaoText \"打开建造栏，建造制氧机\"", Run("screen"));
+        Run("click BuildBtn");
+        Run("wait 1");
+        Run("click Arc100001");
+        Run("wait 0.5");
+        Run("click OK");
+        Run("wait 1");
+        Place("Arc100005", "3.5", "-1.5");
+        Until("Task00208");
+        Assert.StartsWith("[HintBuildWindow]", Run("screen"));
+        Run("hold 3.5 -1.5 1.2");
+        Run("click OK");
+        Until("Task00211");
+        Run("tap 0.5 -1.5");
+        Run("wait 1");
+        Run("click Upgrade");
+        Run("wait 1");
+        Assert.Contains("NextLVText \"下一级：2\"", Run("screen"));
+        Run("click BuildUpgradeWindow/Close");
+        // 3: food, found on the ground and eaten from the backpack.
+        Until("Task00301");
+        Assert.Equal(35, Data.HungerValue);
+        Run("hold 10 -8 4");
+        Until("Task00302");
+        Run("click CollectBtn");
+        Until("Task00304");
+        Run("click BackpackBtn");
+        Run("wait 1");
+        Run("click FoodBtn");
+        Run("wait 1");
+        Assert.Contains("TipsText \"选择野果\"", Run("screen"));
+        for (int i = 0; i < 2; i++)
+        {
+            Run("click GoodsInfo");
+            Run("wait 0.5");
+            Run("click UseBtn");
+            Run("wait 0.5");
+        }
+        Assert.Equal(75, Data.HungerValue);
+        Run("click BackpackWindow/Close");
+        // 4: the torch and the toolbox.
+        Until("Task00402");
+        Run("click LightBtn");
+        Assert.Contains("LightBtn [button] <LDlu>", Run("screen"));
+        Until("Task00405");
+        Run("click BuildBtn");
+        Run("wait 1");
+        Assert.Contains("Tips \"长按建造工具箱\"", Run("screen"));
+        Run("down Arc100028");
+        Run("wait 0.7");
+        Run("up Arc100028");
+        Until("Task00409");
+        Place("Arc100028", "-2.5", "-1.5");
+        Until("Task00410");
+        // 5: crafting a weapon and equipping it.
+        Run("tap -2.5 -1.5");
+        Run("wait 1");
+        Assert.Contains("Title \"工具台\"", Run("screen"));
+        Run("click ONBtn");
+        Run("wait 1");
+        Run("down MatIcon");
+        Run("wait 0.4");
+        Run("up MatIcon");
+        Until("Task00504");
+        Run("click CookingWindow/Close");
+        Until("Task00505");
+        TapItem("Amg301004");
+        Until("Task00506");
+        Run("click BackpackBtn");
+        Run("wait 1");
+        Run("click EweaponlBtn");
+        Run("wait 0.5");
+        Run("click GoodsInfo");
+        Run("wait 0.5");
+        Run("click UseBtn");
+        Run("wait 0.5");
+        Assert.StartsWith("Amg301004_", Data.CurWeaponItem.goodsId);
+        Run("click BackpackWindow/Close");
+        Until("Task00511");
+        Run("click Top");
+        // 6: two monsters, then the stick cooked at the toolbox and taken from the warehouse.
+        Until("Task00602");
+        Assert.Contains("#Enemy", Run("world Enemy"));
+        Run("click AttackBtn");
+        Until("Task00603");
+        Run("click CollectBtn");
+        Until("Task00605");
+        Run("click AttackBtn");
+        Until("Task00606");
+        Assert.Equal("nothing tagged Enemy", Run("world Enemy").Trim());
+        Run("click CollectBtn");
+        Until("Task00608");
+        Run("wait 1");
+        Run("tap -2.5 -1.5");
+        Run("wait 1");
+        Run("click Execute");
+        // Timekeeping moves the clock during Task00609, past the test-period check.
+        Data.GameTime += 6;
+        Until("Task00610");
+        Run("click Execute");
+        Run("wait 0.5");
+        Run("click CookingWindow/Close");
+        Until("Task00611");
+        Run("click Warehouse");
+        Run("wait 1");
+        Run("click EquiplBtn");
+        Until("Task00613");
+        Run("click FoodBtn");
+        Run("click WarehouseInfo");
+        Run("click WarehouseWindow/Backpack");
+        Until("Task00614");
+        Run("click Confirm");
+        Assert.Equal(1, Game.BackpackData.GetItemCount("Amg112008"));
+        Run("click WarehouseWindow/Close");
+        // 7: the natives: a rocket pad, a refused recruit, a house, a recruit.
+        Until("Task00702");
+        Run("tap 10 -8");
+        Until("Task00704");
+        Run("wait 4");
+        Run("click BuildBtn");
+        Run("wait 1");
+        Place("Arc100033", "-2.5", "1.5");
+        Until("Task00705");
+        Run("tap -2.5 1.5");
+        Run("wait 1");
+        Run("click Native");
+        Until("Task00707");
+        Run("wait 3.5");
+        Run("click " + Native.name);
+        Run("click Recruit");
+        Assert.Contains("Infotext \"招募土著需要空房间\"", Run("screen"));
+        Run("click CloseBtn");
+        Until("Task00711");
+        Run("wait 0.5");
+        Run("click BuildBtn");
+        Run("wait 1");
+        Place("Arc100016", "3.5", "1.5");
+        Until("Task00712");
+        Run("click " + Native.name);
+        Run("click Recruit");
+        Assert.Equal(1, Data.Population);
+        // 8: the rest house, a worker for the rocket pad, the native's first drop.
+        Until("Task00802");
+        Run("wait 0.5");
+        Run("click BuildBtn");
+        Run("wait 1");
+        Place("Arc100012", "0.5", "1.5");
+        Until("Task00805");
+        Run("tap -2.5 1.5");
+        Run("wait 1");
+        Run("click Native");
+        Run("click AddNative");
+        Assert.Equal(0, Data.IdlerNumber);
+        Until("Task00811");
+        Run("click CollectBtn");
+        // 9: the end.
+        Until("Task00901");
+        Assert.Contains("PaoPaoText \"教程结束，祝你生存愉快\"", Run("screen"));
+        Assert.True(Game.BackpackData.GetItemCount("Amg111001") > 0);
+        Run("wait 3");
+        Assert.StartsWith("[EndGuideWindow]", Run("screen"));
+        Assert.True(Game.DeathRecordData.IsGuideOver);
+        Run("click OK");
+        Run("wait 3");
+        Assert.Equal(0, Game.BackpackData.GetItemCount("Amg111001"));
+        Assert.InRange(Data.GameTime, 0, 29);
+        Assert.Equal("Task10101", Step);
+        Assert.Contains("PaoPao \"点击这里\"", Run("screen"));
+        Assert.Equal("nothing tagged Build", Run("world Build").Trim());
+        Assert.Single(Run("world FeiChuan").Trim().Split('\n'));
     }
 
     [Fact]
@@ -77,31 +268,6 @@ public class GuideTests : GameTest
         Assert.Equal("Task10101", Step);
         Assert.Contains("PaoPao \"点击这里\"", Run("screen"));
         Assert.Equal(2, Game.BackpackData.GetItemCount("Amg111004"));
-    }
-
-    [Fact]
-    public void LastGuideStepEndsTheTutorialAndResetsTheWorld()
-    {
-        EnterGame();
-        Run("click JumpOver");
-        Run("wait 1");
-        Run("click ContinueGuide");
-        Run("wait 1");
-        Game.BackpackData.AddItem("Amg111001", 5);
-        Data.GameTime = 300;
-        Game.GuideData.SetNewGuideData(new FGuideData { CurGuideID = "Task00901", NextGuideID = "0" });
-        Run("wait 1");
-        Assert.Contains("PaoPaoText \"教程结束，祝你生存愉快\"", Run("screen"));
-        Run("wait 3");
-        Assert.StartsWith("[EndGuideWindow]", Run("screen"));
-        Assert.True(Game.DeathRecordData.IsGuideOver);
-        Run("click OK");
-        Run("wait 3");
-        Assert.Equal(0, Game.BackpackData.GetItemCount("Amg111001"));
-        Assert.InRange(Data.GameTime, 0, 29);
-        Assert.Equal("Task10101", Step);
-        Assert.Contains("PaoPao \"点击这里\"", Run("screen"));
-        Assert.Single(Run("world FeiChuan").Trim().Split('\n'));
     }
 
     // ---- Job 36: help, manual, stat tooltips ----
@@ -159,6 +325,45 @@ public class GuideTests : GameTest
         Run("type Input 飞碟");
         Run("click Find");
         Assert.Contains("SearchResultText \"抱歉，所查找的道具来源不详！\"", Run("screen"));
+    }
+
+    static string ManualTip(string entry)
+    {
+        Run("click " + entry);
+        string screen = Run("screen");
+        Run("click TipClose");
+        Assert.DoesNotContain("TipName", Run("screen"));
+        return screen;
+    }
+
+    [Fact]
+    public void ManualEntriesOpenTheTipsOfTheirKindAndCloseThem()
+    {
+        EnterGameSkippingGuide();
+        Run("click ManualBtn");
+        Run("wait 1");
+        string screen = ManualTip("ResItem");
+        Assert.Contains("TipDes \"获得： 初始岛\\n随处可见\"", screen);
+        Assert.Contains("MainIcon1 <Amg111001>", screen);
+        Assert.Contains("DelectText \"无法清除\"", screen);
+        Run("click MonsterBtn");
+        screen = ManualTip("ResItem");
+        Assert.Contains("TipName \"螳螂\"", screen);
+        Assert.Contains("DelectText \"击败掉落：\"", screen);
+        Assert.Contains("MainIcon2 <Amg112001>", screen);
+        Run("click SearchBtn");
+        const string found = "ManualWindow/Body/Pages/Search/SearchResult/List/ResItem";
+        Run("type Input 石斧");
+        Run("click Find");
+        screen = ManualTip(found);
+        Assert.Contains("TipName \"工具箱\"", screen);
+        Assert.Contains("HaveLab \"未拥有\"", screen);
+        Assert.Contains("Need2 <Amg111003>", screen);
+        Run("type Input 纤维");
+        Run("click Find");
+        screen = ManualTip(found);
+        Assert.Contains("TipName \"土著阿诺\"", screen);
+        Assert.Contains("TipDes \"会掉落纤维的土著\"", screen);
     }
 
     [Fact]

@@ -429,4 +429,57 @@ public class ItemTests : GameTest
         }
         finally { VivoSDK.VideosWatched = false; }
     }
+
+    static void Hold(string path) { Run("down " + path); Run("wait 0.4"); }
+
+    [Fact]
+    public void WarehouseItemDraggedOntoBackpackOrDeleteAsksFirst()
+    {
+        StartGame();
+        Wh.AddItem("Amg111001", 1, 8);
+        Open("Warehouse");
+        Hold("WarehouseInfo");
+        Run("drag WarehouseInfo WarehouseWindow/Backpack");
+        Run("up WarehouseInfo");
+        Assert.Contains("TipsTitle", Run("screen"));
+        Run("click Confirm");
+        Assert.Equal(1, Bag.GetItemCount("Amg111001"));
+        Assert.Equal(7, WhBase("Amg111001"));
+        Run("wait 0.5");
+        Hold("WarehouseInfo");
+        Run("drag WarehouseInfo WarehouseWindow/Delete");
+        Run("up WarehouseInfo");
+        Run("click Confirm");
+        Assert.Equal(6, WhBase("Amg111001"));
+        Assert.Equal(1, Bag.GetItemCount("Amg111001"));
+    }
+
+    [Fact]
+    public void WarehouseUpgradeRequirementPressShowsItsNameUntilRelease()
+    {
+        StartGame();
+        Open("Warehouse");
+        Open("WarehouseWindow/Upgrade");
+        Hold("ItemIcon");
+        Assert.Contains("Text \"木材\"", Run("screen"));
+        Run("up ItemIcon");
+        Assert.DoesNotContain("Text \"木材\"", Run("screen"));
+    }
+
+    [Fact]
+    public void BuildUpgradeRequirementPressShowsItsNameUntilRelease()
+    {
+        StartGame();
+        var data = new FBuildData { UUID = IdGenerater.GenerateId(), BuildID = "Arc100016", LV = 1, Pos = new UnityEngine.Vector3(6, 0, -4) };
+        Game.BuildData.UpDataValue(data);
+        Game.CreateBuildFromShop("Arc100016", true, data);
+        Run("wait 0.2");
+        Run("tap 6 -4");
+        Run("wait 1");
+        Open("Upgrade");
+        Hold("ItemIcon");
+        Assert.Contains("Text \"木材\"", Run("screen"));
+        Run("up ItemIcon");
+        Assert.DoesNotContain("Text \"木材\"", Run("screen"));
+    }
 }

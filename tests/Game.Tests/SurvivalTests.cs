@@ -249,4 +249,43 @@ public class SurvivalTests : GameTest
         Assert.Contains("[MinMapWindow]", Run("screen"));
         Assert.True(Vector3.Distance(Game.player.transform.position, Data.MapPos) < 0.5f);
     }
+
+    [Fact]
+    public void MonsoonWindBlowsAcrossThePlayerAndHurts()
+    {
+        EnterGameSkippingGuide();
+        Gm("Amg303000+1+1");
+        WalkOutOfTheBase();
+        float hp = Data.HP;
+        ToDay(12);
+        Assert.Equal(Season.Monsoon, Data.CurrSeason);
+        Assert.Equal(2, Game.SpecialPool.Count);
+        Assert.StartsWith("Feng #Wind", Run("world Wind"));
+        Run("wait 7");
+        Assert.Equal(hp - 3, Data.HP);
+        Run("wait 9");
+        Assert.Equal(3, Game.SpecialPool.Count);
+        Assert.Equal("nothing tagged Wind", Run("world Wind"));
+    }
+
+    // The player ends about 28 east of the origin, still on the first land.
+    static void WalkOutOfTheBase()
+    {
+        Run("hold 16 -2 3");
+        Run("wait 6");
+        Game.player.PlayerLand.ClearMonster();
+    }
+
+    [Fact]
+    public void NoWindNearTheOriginOrOutsideTheMonsoon()
+    {
+        EnterGameSkippingGuide();
+        ToDay(12);
+        Assert.Equal("nothing tagged Wind", Run("world Wind"));
+        WalkOutOfTheBase();
+        ToDay(15);
+        Assert.Equal(Season.PolarDay, Data.CurrSeason);
+        Assert.Equal("nothing tagged Wind", Run("world Wind"));
+        Assert.Equal(3, Game.SpecialPool.Count);
+    }
 }
