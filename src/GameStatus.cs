@@ -10,9 +10,10 @@ public class GameStatus : IApplicationStatus
         GameManager game = GameManager.Instance;
         MapManager.Init();
         // LoginStatus has already cleared the last game; clearing again here would reload the slot
-        // names from disk and lose the slot that ArchiveWindow just added.
-        game.LoadInitData();
+        // names from disk and lose the slot that ArchiveWindow just added. The parents and pools
+        // come first: loading the slot puts its saved buildings, items and nodes under them.
         game.StartGame();
+        game.LoadInitData();
         game.CreatePlayer();
         // A slot with no saved land is a new game: it starts on the first land of the map table.
         if (game.MapData.LandDatas.Count == 0)

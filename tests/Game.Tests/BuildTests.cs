@@ -48,6 +48,20 @@ public class BuildTests : GameTest
     static bool HPWarning => Game.MainUiWindow.GetGameObject("HPWarning").activeSelf;
 
     [Fact]
+    public void SavedBuildingsStandAgainWhenTheSlotIsEntered()
+    {
+        EnterGameSkippingGuide();
+        PlaceOxygenMachine();
+        string uuid = Record("Arc100001").UUID.ToString();
+        Run("click Quit"); Run("wait 0.5");
+        Run("click SaveQuit"); Run("wait 1");
+        Assert.Null(GameObject.Find(uuid));
+        EnterGame();
+        Assert.Equal("Arc100001", GameObject.Find(uuid).GetComponent<BuildInfo>().BuildID);
+        Assert.Same(GameObject.Find(uuid).GetComponent<BuildInfo>(), Game.BuildData.BuildInfos[uuid]);
+    }
+
+    [Fact]
     public void BuildBar_TapOxygenMachineAndOk_PlacesItAndSpendsWood()
     {
         EnterGameSkippingGuide();
@@ -455,13 +469,13 @@ public class BuildTests : GameTest
         Assert.Null(Game.CurrBuild);
     }
 
-    // Walks the player onto the start land's water spot and returns where it lies.
+    // Walks the player (past no monsters) onto the start land's water spot and returns where it lies.
     static Vector3 WalkToWaterSpot()
     {
+        Game.player.PlayerLand.ClearMonster();
         Vector3 spot = GameObject.FindGameObjectWithTag("Water").transform.position;
         Run(System.FormattableString.Invariant($"hold {spot.x} {spot.z} 0.1"));
         Run("wait 13");
-        Game.player.PlayerLand.ClearMonster();
         return spot;
     }
 
@@ -471,29 +485,18 @@ public class BuildTests : GameTest
     public void WaterFilter_OnAWaterSpot_SendsABubbleThatBringsBackWater()
     {
         EnterGameSkippingGuide();
-        Vector3 spot = GameObject.FindGameObjectWithTag("Water").transform.position;
-        Game.player.PlayerLand.ClearMonster();
-        string dbg = spot + Run(System.FormattableString.Invariant($"hold {spot.x} {spot.z} 0.1"));
-        for (int k = 0; k < 13; k++) { Run("wait 1"); dbg += "|" + Game.player.transform.position + Game.player.GetComponent<UnityEngine.AI.NavMeshAgent>().destination + Game.player.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped; }
-        Game.player.PlayerLand.ClearMonster();
+        Vector3 spot = WalkToWaterSpot();
         Give("Amg111002", 2);
         Run("click BuildBtn");
         Run("wait 1");
-        Run("down Arc100008");
-        Run(System.FormattableString.Invariant($"drag Arc100008 world {spot.x} {spot.z}"));
-        Run("up Arc100008");
-        Run("wait 0.5");
-        dbg += spot + " " + Game.player.transform.position + Game.CurrBuild?.transform.position + Game.Buildinfo.RangeCode.IsLayDown + Run("world") ;
-        Run("click OK");
-        Run("wait 1");
+        Place("Arc100008", spot.x, spot.z);
         FBuildData filter = Record("Arc100008");
-        Assert.True(filter != null, dbg);
         Vector3 slot = filter.Pos + new Vector3(1.54f, 0.19f, 2f);
-        Assert.Single(Run("world WaterItem").Split('\n'));
-        Transform bubble = GameObject.FindGameObjectWithTag("WaterItem").transform;
-        Near(slot, bubble.position);
         WaterItem item = Game.waterData.WaterDatas.Values.Single();
         Assert.Equal(filter.UUID.ToString(), item.BelongUUID);
+        Assert.StartsWith(item.UUID + " #WaterItem", Run("world WaterItem"));
+        Transform bubble = Assert.Single(GameObject.FindGameObjectsWithTag("WaterItem")).transform;
+        Near(slot, bubble.position);
         Run("wait 61");
         Assert.InRange(item.State, 2, 3);
         for (int i = 0; i < 120 && Resource("Amg101004") == 0; i++)
