@@ -785,6 +785,8 @@ public class MainUiWindow : UIWindowBase
         GlobalEvent.RemoveEvent(UIEventType.RefreshDiamond, RefreshDiamond);
         GlobalEvent.RemoveEvent(UIEventType.AdRevive, AdRevive);
         GlobalEvent.RemoveEvent(UIEventType.AdVideoClose, AdVideoClose);
+        GlobalEvent.RemoveEvent(UIEventType.RefreshHP, RefreshHp);
+        GlobalEvent.RemoveEvent(UIEventType.RefreshGuideScrollView, RefreshGuideScrollView);
         // Taking the events off also stops the clock, so OnDisable pauses game time as well.
         StopCoroutine("Timekeeping");
     }

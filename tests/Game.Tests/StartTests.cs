@@ -184,6 +184,10 @@ public class StartTests : GameTest
         Run("click SaveQuit"); Run("wait 1");
         EnterGame();
         Assert.True(Vector3.Distance(place, Game.player.transform.position) < 0.01f);
+        // The reloaded game's HP bar follows HP; the closed main screen no longer listens.
+        Game.PlayerData.HP -= 30;
+        GlobalEvent.DispatchEvent(UIEventType.RefreshHP);
+        Assert.Equal(Game.PlayerData.HP / Game.PlayerData.MaxHP, Game.MainUiWindow.GetImage("HPAmount").fillAmount);
     }
 
     [Fact]
