@@ -26,6 +26,7 @@ namespace UnityEngine
             PoolManager.Reset();
             ApplicationStatusManager.Reset();
             Input.Reset();
+            GUIData.Reset();
             EventSystem.pointerOver = null;
             StringBuilder sb = new StringBuilder();
             foreach (Type t in typeof(Host).Assembly.GetTypes())
@@ -90,8 +91,8 @@ namespace UnityEngine
                 case "down": return a.Length == 1 ? OnUi(a[0], true, false, false) : Usage("down PATH");
                 case "up": return a.Length == 1 ? OnUi(a[0], false, true, false) : Usage("up PATH");
                 case "drag": return a.Length >= 2 ? Drag(a[0], a.Skip(1).ToArray()) : Usage("drag PATH TARGET");
-                case "tap": return a.Length == 2 ? Touch(a[0], a[1], "0") : Usage("tap X Z");
-                case "hold": return a.Length == 3 ? Touch(a[0], a[1], a[2]) : Usage("hold X Z SECONDS");
+                case "tap": return a.Length == 2 ? Touch(a[0], a[1], "0", new string[0]) : Usage("tap X Z");
+                case "hold": return a.Length == 3 || a.Length == 5 ? Touch(a[0], a[1], a[2], a.Skip(3).ToArray()) : Usage("hold X Z SECONDS [X2 Z2]");
                 case "stick": return a.Length == 2 ? Stick(Num(a[0]), Num(a[1])) : Usage("stick X Y");
                 case "type": return a.Length >= 1 ? Type(a[0], rest.Length > a[0].Length ? rest.Substring(a[0].Length + 1) : "") : Usage("type PATH TEXT");
                 case "key":
@@ -230,7 +231,8 @@ namespace UnityEngine
 
         // ---- world touch ----
 
-        static string Touch(string xs, string zs, string seconds)
+        // With an end point the finger then moves there over a few frames and is released there.
+        static string Touch(string xs, string zs, string seconds, string[] to)
         {
             if (Camera.main == null) return "no main camera";
             float x = Num(xs), z = Num(zs);
@@ -241,9 +243,15 @@ namespace UnityEngine
             Press(blocker, p);
             int n = Frames(Num(seconds));
             for (int i = 0; i < n; i++) Step();
-            Release(blocker, p, true);
+            Vector2 end = to.Length == 2 ? (Vector2)Camera.main.WorldToScreenPoint(new Vector3(Num(to[0]), 0f, Num(to[1]))) : p;
+            for (int i = 1; i <= 5 && to.Length == 2; i++)
+            {
+                Input.Move(Vector2.Lerp(p, end, i / 5f));
+                Step();
+            }
+            Release(blocker, end, true);
             return (n == 0 ? "tapped " : "held ") + x.ToString(CultureInfo.InvariantCulture) + " " + z.ToString(CultureInfo.InvariantCulture)
-                + " at screen " + Fmt(p.x) + " " + Fmt(p.y) + (blocker != null ? ", on " + blocker.name : "");
+                + " at screen " + Fmt(p.x) + " " + Fmt(p.y) + (to.Length == 2 ? " to " + to[0] + " " + to[1] : "") + (blocker != null ? ", on " + blocker.name : "");
         }
 
         static string Stick(float x, float y)
@@ -251,6 +259,8 @@ namespace UnityEngine
             ETCJoystick j = Object.FindObjectOfType<ETCJoystick>();
             if (j == null) return "no joystick";
             if (j.thumb == null) return "the joystick has no thumb";
+            foreach (UIWindowBase w in UIManager.WindowsTopFirst)
+                if (Blocks(w)) return "blocked by " + w.GetType().Name;
             bool on = x != 0f || y != 0f;
             j.thumb.anchoredPosition = new Vector2(x, y) * 100f;
             if (on != j.isTouch) (on ? j.onTouchStart : j.onTouchUp).Invoke();
@@ -314,6 +324,7 @@ namespace UnityEngine
                 sb.AppendLine("[" + w.GetType().Name + "]" + (Blocks(w) ? " (blocks below)" : ""));
                 for (int i = 0; i < w.transform.childCount; i++) PrintUi(sb, w.transform.GetChild(i), 1);
             }
+            foreach (string notice in GUIData.Shown) sb.AppendLine("notice \"" + notice + "\"");
             return sb.Length == 0 ? "no open window" : sb.ToString().TrimEnd();
         }
 

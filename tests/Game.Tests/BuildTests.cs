@@ -189,11 +189,8 @@ public class BuildTests : GameTest
         Run("click BuildBtn");
         Run("hold 0.5 0.5 0.5");
         Assert.Null(Game.CurrBuild);
-        Run("hold 0.5 0.5 1.2");
+        Run("hold 0.5 0.5 1.2 -1.4 -0.6");
         Assert.Contains("[PlaceWindow]", Run("screen"));
-        // Where Build.MoveBuild snaps it while the finger drags.
-        Game.CurrBuild.transform.position = new Vector3(-1.5f, 0.1f, -0.5f);
-        Run("wait 0.2");
         Run("click OK");
         Run("wait 1");
         Assert.Equal(new Vector3(-1.5f, 0.1f, -0.5f), Record("Arc100001").Pos);

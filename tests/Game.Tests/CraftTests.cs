@@ -371,7 +371,7 @@ public class CraftTests : GameTest
         Assert.Equal(2, Game.PlayerData.IdlerNumber);
         Assert.Equal(2, StoreN("Amg112001"));
         Assert.Equal(1, StoreN("Amg111003"));
-        Assert.Equal("获得纤维×1", GUIData.Notices[^1]);
+        Assert.Contains("notice \"获得纤维×1\"", Run("screen"));
         Assert.Equal(0, Game.CookData.Cooks["Mic10401"].Times);
     }
 

@@ -94,8 +94,10 @@ public class FightTests : GameTest
         Run("click CollectBtn");
         Assert.True(WaitFor(() => Game.BackpackData.GetItemCount("Amg111001") == 2, 3));
         Assert.Equal(0, Game.BackpackData.GetItemCount("Amg111002"));
-        Assert.Contains("×2", GUIData.Notices.Last());
         Assert.Equal(items - 1, Run("world Item").Split('\n').Length);
+        Assert.Contains("notice \"获得木材×2\"", Run("screen"));
+        Run("wait 1.6");
+        Assert.DoesNotContain("获得木材", Run("screen"));
     }
 
     [Fact]
@@ -143,11 +145,12 @@ public class FightTests : GameTest
     {
         StartGame();
         Game.CreateBuildFromShop("Arc100036", true, new FBuildData { UUID = IdGenerater.GenerateId(), BuildID = "Arc100036", Pos = PlayerPos + new Vector3(6, 0, 6) });
+        // The garrison check needs the land's monster slots at most 90% filled.
+        Game.player.PlayerLand.ClearMonster();
+        StartClock();
+        Assert.True(WaitFor(() => Game.IsResidentStation, 61));
         SpawnMonster("AMM100001", new Vector3(8, 0, 8));
         BuildInfo build = UnityEngine.Object.FindObjectOfType<BuildInfo>();
-        // What Timekeeping does when a garrison starts.
-        Game.IsResidentStation = true;
-        Game.player.PlayerLand.ChangeMonsterState();
         Assert.True(WaitFor(() => (int)Field(build, "BuildHp") < 100, 8));
         Assert.Equal(100, Game.PlayerData.HP);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // Each test starts the Host afresh with its own save folder, then goes behind the test-period
@@ -19,14 +20,14 @@ public abstract class GameTest : IDisposable
     protected static GameManager Game => GameManager.Instance;
 
     // Opens the save slots behind the title's test-period box and starts SLOT, then closes the
-    // box that the main screen's clock opens, through UIManager.
-    protected static string EnterGame(string slot = "Archive1")
+    // box that the main screen's clock opens, through UIManager, unless told to leave it.
+    protected static string EnterGame(string slot = "Archive1", bool closeBox = true)
     {
         UIManager.OpenUIWindow<ArchiveWindow>();
         Run("wait 0.5");
         string output = Run("click " + slot);
         output += Run("wait 3");
-        CloseTestPeriodBox();
+        if (closeBox) CloseTestPeriodBox();
         return output;
     }
 
@@ -34,6 +35,11 @@ public abstract class GameTest : IDisposable
     protected static void EnterGameSkippingGuide()
     {
         EnterGame();
+        SkipGuide();
+    }
+
+    protected static void SkipGuide()
+    {
         Run("click JumpOver");
         Run("wait 1");
         Run("click CloseGuide");
@@ -49,6 +55,14 @@ public abstract class GameTest : IDisposable
             UIManager.CloseUIWindow(UIManager.s_UIs["MessageBoxWindow"][0], false);
         }
         Run("wait 0.1");
+    }
+
+    // Behind the check: clears the open main screen's date switch and starts its clock again, so
+    // the real Timekeeping runs.
+    protected static void StartClock()
+    {
+        typeof(MainUiWindow).GetField("isStartTest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game.MainUiWindow, false);
+        Game.MainUiWindow.StartCoroutine("Timekeeping");
     }
 
     public void Dispose()

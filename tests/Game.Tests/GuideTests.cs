@@ -174,8 +174,7 @@ public class GuideTests : GameTest
         Run("tap -2.5 -1.5");
         Run("wait 1");
         Run("click Execute");
-        // Timekeeping moves the clock during Task00609, past the test-period check.
-        Data.GameTime += 6;
+        StartClock();
         Until("Task00610");
         Run("click Execute");
         Run("wait 0.5");

@@ -83,24 +83,6 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ADeathShowsInTheDeathRecord()
-    {
-        EnterGameSkippingGuide();
-        // What Timekeeping does when hunger is at 0.
-        Game.PlayerData.HP = 0;
-        GlobalEvent.DispatchEvent(UIEventType.RefreshHP, DiedCause.Hunger);
-        Run("wait 0.5");
-        Run("click CloseBtn"); Run("wait 0.5");
-        Run("click DeathBtn"); Run("wait 1");
-        Run("click DeathRecord"); Run("wait 1");
-        string screen = Run("screen");
-        Assert.StartsWith("[DeathRecordWindow]", screen);
-        Assert.Contains("Day \"1\"", screen);
-        Assert.Contains("Death \"饥饿\"", screen);
-        Assert.Contains("Mode \"生存模式\"", screen);
-    }
-
-    [Fact]
     public void SettingTogglesStoreTheChoiceAndSetTheVolumes()
     {
         OpenSetting();
@@ -139,9 +121,16 @@ public class StartTests : GameTest
         OpenSetting();
         Run("click Joystick");
         Run("click Close"); Run("wait 0.5");
-        EnterGameSkippingGuide();
+        EnterGame("Archive1", false);
+        Assert.Equal("blocked by MessageBoxWindow", Run("stick 1 0"));
+        Assert.Equal(new Vector3(0, 0, -2), Game.player.transform.position);
+        CloseTestPeriodBox();
+        SkipGuide();
         Run("stick 1 0"); Run("wait 1"); Run("stick 0 0");
-        Assert.True(Game.player.transform.position.x > 2);
+        Vector3 moved = Game.player.transform.position;
+        Assert.True(moved.x > 2);
+        Run("wait 1");
+        Assert.Equal(moved, Game.player.transform.position);
     }
 
     [Fact]

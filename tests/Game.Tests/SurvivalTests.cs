@@ -27,7 +27,7 @@ public class SurvivalTests : GameTest
         return GameObject.FindGameObjectWithTag("Build");
     }
 
-    // Moves the clock to a later day as Timekeeping would (the test-period check stops it).
+    // Jumps the clock to a later day.
     static void ToDay(int day)
     {
         Data.GameTime = day * 480;
@@ -91,46 +91,41 @@ public class SurvivalTests : GameTest
         Assert.False(light.activeSelf);
     }
 
-    // Timekeeping's hunger step every 8 ticks, after its check.
-    static void HungerStep()
-    {
-        if (Data.HungerValue > 0)
-        {
-            Data.HungerValue--;
-            return;
-        }
-        if (PlayerPrefs.GetInt(Game.ArchiveName) > 0)
-        {
-            Data.HP--;
-            Data.HungerValue = 0;
-        }
-        GlobalEvent.DispatchEvent(UIEventType.RefreshHP, DiedCause.Hunger);
-    }
-
     [Fact]
-    public void StarvingShowsOnTheBarsAndKills()
+    public void StarvingShowsOnTheBarsKillsAndIsRecorded()
     {
         EnterGameSkippingGuide();
+        PlaceO2Machine();
         ToDay(1);
         Gm("饥饿+36");
         Image bar = GameObject.Find("FullDegreesAmount").GetComponent<Image>();
         Image outline = GameObject.Find("FullDegreesOutline").GetComponent<Image>();
         Assert.Equal(0.36f, bar.fillAmount, 3);
         Assert.Equal(Color.black, outline.color);
-        HungerStep();
+        StartClock();
+        Run("wait 8");
         Assert.Equal(0.35f, bar.fillAmount, 3);
         Assert.Equal(Color.red, outline.color);
 
-        Gm("饥饿+0");
+        Gm("饥饿+1");
+        Game.player.PlayerLand.ClearMonster();
         Data.HP = 2;
-        HungerStep();
+        Run("wait 8");
+        Assert.Equal((0, 2), (Data.HungerValue, Data.HP));
+        Run("wait 8");
         Assert.Equal(1, Data.HP);
         Assert.Equal(0.01f, GameObject.Find("HPAmount").GetComponent<Image>().fillAmount, 3);
-        HungerStep();
+        Run("wait 8");
         string screen = Die();
         Assert.Contains("[DeathWindow]", screen);
         Assert.Contains("DeathCauseImage \"饥饿\"", screen);
-        Assert.Equal("饥饿", Game.DeathRecordData.DeathRecords.Last().Death);
+        Run("click DeathBtn"); Run("wait 1");
+        Run("click DeathRecord"); Run("wait 1");
+        screen = Run("screen");
+        Assert.StartsWith("[DeathRecordWindow]", screen);
+        Assert.Contains("Day \"2\"", screen);
+        Assert.Contains("Death \"饥饿\"", screen);
+        Assert.Contains("Mode \"生存模式\"", screen);
     }
 
     [Fact]
@@ -196,21 +191,6 @@ public class SurvivalTests : GameTest
         Vector3 pos = Game.player.transform.position;
         Assert.True(pos.x > 5);
         Assert.True(Vector3.Distance(pos, Camera.main.transform.parent.position) < 0.2f);
-    }
-
-    [Fact]
-    public void TheJoystickWalksWhenChosen()
-    {
-        PlayerPrefs.SetInt("Joystick", 1);
-        EnterGameSkippingGuide();
-        Vector3 pos = Game.player.transform.position;
-        Run("stick 0 1");
-        Run("wait 1");
-        Run("stick 0 0");
-        Vector3 moved = Game.player.transform.position;
-        Assert.True(moved.z > pos.z + 3);
-        Run("wait 1");
-        Assert.Equal(moved, Game.player.transform.position);
     }
 
     [Fact]
