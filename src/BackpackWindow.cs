@@ -1394,9 +1394,10 @@ public class BackpackWindow : UIWindowBase
     }
 
     /// <summary>
-    /// Store and drop play different sounds. Base and food items are always removed by the typed
-    /// count. Weapons and armour are removed only when their table row has m_IsDiscard set to 1;
-    /// otherwise the dialog just closes. The dialog closes on every path.
+    /// Store and drop play different sounds. Base and food items are removed by the typed count,
+    /// except when storing into a full warehouse, where they stay. Weapons and armour are removed
+    /// only when their table row has m_IsDiscard set to 1; otherwise the dialog just closes. The
+    /// dialog closes on every path.
     /// </summary>
     void OnClickConfirm(InputUIOnClickEvent e)
     {

@@ -49,11 +49,14 @@ public class BuildIconDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     }
 
     /// <summary>
-    /// number: how many of this building stand; shown as "number/MaxNumber".
+    /// number: how many of this building stand; shown as "number/MaxNumber", the cap as research
+    /// has raised it.
     /// </summary>
     public void SetCurBuildNumber(int number)
     {
-        Number.text = string.Format("{0}/{1}", number, buildTable.m_MaxNumber);
+        FBuildListData data;
+        int max = GameManager.Instance.BuildListData.BuildList.TryGetValue(buildTable.m_key, out data) ? data.MaxNumber : buildTable.m_MaxNumber;
+        Number.text = string.Format("{0}/{1}", number, max);
         RefreshState();
     }
 

@@ -62,7 +62,7 @@ public class ManInfo : MonoBehaviour, IPointerClickHandler
 
         }
         // The buff only comes with a companion actually placed in a slot.
-        if (count <= 0 || (index != 1 && index != 2))
+        if (count <= 0)
         {
             return;
         }

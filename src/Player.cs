@@ -1857,6 +1857,7 @@ public class Player : MonoBehaviour
                     //碰到物品
                     else if (RaycastAll()[i].transform.CompareTag("Item"))
                     {
+                        navMeshAgent.isStopped = false;
                         IsPickup = true;
                         ItemUUID = RaycastAll()[i].transform.GetComponent<ItemInfo>().UUID;
                         PlayerWalk();
@@ -1873,6 +1874,7 @@ public class Player : MonoBehaviour
                         {
                             TrunDir(Target.transform.position - transform.position);
                             ItemUUID = Convert.ToInt64(RaycastAll()[i].transform.GetComponent<CollectionItem>().Info.UUID);
+                            navMeshAgent.isStopped = false;
                             PlayerWalk();
                             navMeshAgent.SetDestination(RaycastAll()[i].transform.position);
                         }
@@ -1896,6 +1898,7 @@ public class Player : MonoBehaviour
                     // Only hits on colliders tagged Touch serve as ground targets for dragging.
                     if (RaycastAll()[i].transform.tag == "Touch")
                     {
+                        navMeshAgent.isStopped = false;
                         if (PlayerStatus != PlayerStatusType.Walk)
                         {
                             PlayerWalk();

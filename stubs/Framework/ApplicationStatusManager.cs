@@ -1,5 +1,8 @@
 // Stands in for the framework's game-state switcher and its status base class (LoginStatus and
-// GameStatus derive from IApplicationStatus). Switching is immediate; the fade times are kept only.
+// GameStatus derive from IApplicationStatus). A switch with a fade happens once the fade-in time
+// has run in frames (nothing is drawn); one without is immediate.
+using UnityEngine;
+
 public class IApplicationStatus
 {
     public virtual void OnEnterStatus() { }
@@ -25,8 +28,32 @@ public static class ApplicationStatusManager
 
     public static void EnterStatus<T>(bool isFade = false) where T : IApplicationStatus, new()
     {
+        if (isFade)
+        {
+            StatusFade fade = UIManager.UIRoot.AddComponent<StatusFade>();
+            fade.left = s_fadeTimes[0];
+            fade.done = () => EnterStatus<T>();
+            return;
+        }
         s_currentStatus?.OnExitStatus();
         s_currentStatus = new T();
         s_currentStatus.OnEnterStatus();
+    }
+}
+
+public class StatusFade : MonoBehaviour
+{
+    public float left;
+    public System.Action done;
+
+    void Update()
+    {
+        left -= Time.unscaledDeltaTime;
+        if (left > 0)
+        {
+            return;
+        }
+        Destroy(this);
+        done();
     }
 }

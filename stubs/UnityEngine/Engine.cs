@@ -77,8 +77,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            foreach (Component c in Live())
-                if (c.live && !c.started) { c.started = true; Call(c, "Start"); }
+            StartNew();
             foreach (Component c in Live())
                 if (c.live && c.started) Call(c, "Update");
             coroutines.RemoveAll(c => c.done);
@@ -91,6 +90,8 @@ namespace UnityEngine
             }
             foreach (Component c in Live())
                 if (c.live && c.started) Call(c, "LateUpdate");
+            // Components made this frame start before their first physics step, as in Unity.
+            StartNew();
             Physics.StepTriggers();
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.done && co.wait == Coroutine.Wait.EndOfFrame && Alive(co)) Step(co);
@@ -102,6 +103,12 @@ namespace UnityEngine
                 DestroyNow(o);
             }
             objects.RemoveAll(o => o.destroyed);
+        }
+
+        static void StartNew()
+        {
+            foreach (Component c in Live())
+                if (c.live && !c.started) { c.started = true; Call(c, "Start"); }
         }
 
         static List<Component> Live()

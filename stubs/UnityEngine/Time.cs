@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Time: frames are 1/30 s of real time, scaled by timeScale for game time.
+// Stand-in for UnityEngine.Time: frames are 1/30 s of simulated time (run as fast as they go),
+// scaled by timeScale for game time.
 namespace UnityEngine
 {
     public static class Time

@@ -198,6 +198,10 @@ public class CraftTests : GameTest
         Run("click ResearchBtn");
         Assert.Equal(5, Game.BuildListData.BuildList["Arc100001"].MaxNumber);
         Assert.Contains("ResearchText \"已研究\"", Run("screen"));
+        Run("click ScienceWindow/Close");
+        Run("wait 1");
+        Run("click BuildBtn");
+        Assert.Matches("BuildName \"制氧机\"\\s+BuildNumber \"0/5\"", Run("screen"));
     }
 
     [Fact]

@@ -37,7 +37,8 @@ public class FightTests : GameTest
     static Monster SpawnMonster(string id, Vector3 offset)
     {
         Game.CreateMonster(id, PlayerPos + offset, IdGenerater.GenerateId().ToString());
-        Run("wait 0.1");
+        // A new monster's agent starts after its second of activeTime.
+        Run("wait 1.1");
         return UnityEngine.Object.FindObjectsOfType<Monster>().OrderBy(m => Vector3.Distance(m.transform.position, PlayerPos + offset)).First();
     }
 
@@ -54,6 +55,9 @@ public class FightTests : GameTest
     {
         StartGame();
         Monster m = SpawnMonster("AMM100001", new Vector3(3, 0, 0));
+        // Once its agent starts, the mantis's home is where it was placed and it walks at its table speed.
+        Assert.Equal(Game.player.transform.position + new Vector3(3, 0, 0), m.initialPosition);
+        Assert.Equal(2f, m.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
         int items = Run("world Item").Split('\n').Length;
         Tap(m.transform.position);
         Assert.True(WaitFor(() => m.currentState == MonsterState.Die, 6));
@@ -110,6 +114,10 @@ public class FightTests : GameTest
         Tap(tree.transform.position);
         Assert.True(WaitFor(() => Game.BackpackData.GetItemCount("Amg111001") == 2, 15));
         Assert.Equal(2, tree.Info.GHP);
+        // The harvest stopped the agent; a hold on the ground walks the player again.
+        Vector3 at = PlayerPos;
+        Run(FormattableString.Invariant($"hold {at.x - 3} {at.z} 1"));
+        Assert.True(PlayerPos.x < at.x - 1);
         CollectionItem rock = Nearest("Veg120001");
         Tap(rock.transform.position);
         Assert.Contains("BubbleText \"需要石斧", Run("screen"));
@@ -167,6 +175,10 @@ public class FightTests : GameTest
     public void DeathOffersAVideoThatEndsUnwatchedThenDeathBtnWipesTheSlot()
     {
         StartGame();
+        // Day 3 in the slot; an oxygen tank keeps the player breathing outside the base.
+        Game.BackpackData.AddItem("Amg303000", 1);
+        Game.PlayerData.GameTime = 2 * 480;
+        Run("wait 3");
         int records = Game.DeathRecordData.DeathRecords.Count;
         DieToAMonster();
         string box = Run("screen");

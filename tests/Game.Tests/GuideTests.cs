@@ -28,11 +28,19 @@ public class GuideTests : GameTest
 
     // ---- Job 36: tutorial and guide ----
 
-    // The player waits for the bubbles until the guide reaches STEP.
+    // The player waits for the bubbles, seeing no error, until the guide reaches STEP.
     static void Until(string step)
     {
-        for (int i = 0; i < 120 && Step != step; i++) Run("wait 0.5");
+        for (int i = 0; i < 120 && Step != step; i++) Assert.DoesNotContain("Error:", Run("wait 0.5"));
         Assert.Equal(step, Step);
+    }
+
+    // A mantis wanders about its spawn point until it comes for the player; once it is within the
+    // attack button's reach (5), the player presses the button.
+    static void AttackWhenNear()
+    {
+        for (int i = 0; i < 240 && Vector3.Distance(GameObject.FindGameObjectWithTag("Enemy").transform.position, Game.player.transform.position) >= 5; i++) Run("wait 0.5");
+        Run("click AttackBtn");
     }
 
     // Drags a building from the open build bar to (X, Z) and presses OK.
@@ -161,11 +169,11 @@ public class GuideTests : GameTest
         // 6: two monsters, then the stick cooked at the toolbox and taken from the warehouse.
         Until("Task00602");
         Assert.Contains("#Enemy", Run("world Enemy"));
-        Run("click AttackBtn");
+        AttackWhenNear();
         Until("Task00603");
         Run("click CollectBtn");
         Until("Task00605");
-        Run("click AttackBtn");
+        AttackWhenNear();
         Until("Task00606");
         Assert.Equal("nothing tagged Enemy", Run("world Enemy").Trim());
         Run("click CollectBtn");
@@ -231,6 +239,8 @@ public class GuideTests : GameTest
         Run("click AddNative");
         Assert.Equal(0, Data.IdlerNumber);
         Until("Task00811");
+        // The drop lies by the rest house, out of reach: the player walks up, then collects.
+        Run("hold 2 0 2");
         Run("click CollectBtn");
         // 9: the end.
         Until("Task00901");
@@ -308,6 +318,12 @@ public class GuideTests : GameTest
         Assert.Contains("ResName \"岩石\"", screen);
         Run("click Tree");
         Assert.Contains("Tree [button] <IHbu1>", Run("screen"));
+        Run("click Ground");
+        screen = Run("screen");
+        Assert.Contains("ResName \"岩石\"", screen);
+        Assert.DoesNotContain("ResName \"树\"", screen);
+        Run("click Mineral");
+        Assert.Contains("TipName \"木偶\"", ManualTip("ResItem"));
         Run("click MonsterBtn");
         Assert.Contains("ResName \"螳螂\"", Run("screen"));
         Run("click EquiplBtn");
@@ -315,6 +331,9 @@ public class GuideTests : GameTest
         Assert.Contains("ResName \"石斧\"", Run("screen"));
         Run("click ManualWindow/Body/Pages/Equip/List/ResItem");
         Assert.Contains("TipsName \"石斧\"", Run("screen"));
+        Run("click Armour");
+        Run("click ManualWindow/Body/Pages/Equip/List/ResItem");
+        Assert.Contains("TipsName \"草衣\"", Run("screen"));
         Run("click SearchBtn");
         Run("type Input 木材");
         Run("click Find");

@@ -47,6 +47,8 @@ public class StartTests : GameTest
     {
         OpenArchive();
         Run("click Archive1");
+        Assert.DoesNotContain("[LoadingWindow]", Run("screen"));
+        Run("wait 0.5");
         Assert.Contains("[LoadingWindow]", Run("screen"));
         Assert.Equal("Archive1", Game.ArchiveName);
     }
