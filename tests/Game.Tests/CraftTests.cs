@@ -31,11 +31,11 @@ public class CraftTests : GameTest
     static int StoreN(string id) => Game.WarehouseData.GetItemNum(id);
     static FCookData Cook => Game.CookData.Cooks["Mic10109"];
 
-    // Moves the game clock as Timekeeping does after its check.
+    // Lets the real clock run SECONDS ticks.
     static void Pass(int seconds)
     {
-        Game.PlayerData.GameTime += seconds;
-        Run("wait 1.1");
+        StartClock();
+        Run("wait " + (seconds + 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     [Fact]

@@ -100,8 +100,6 @@ public class FightTests : GameTest
         Assert.Equal(0, Game.BackpackData.GetItemCount("Amg111002"));
         Assert.Equal(items - 1, Run("world Item").Split('\n').Length);
         Assert.Contains("notice \"获得木材×2\"", Run("screen"));
-        Run("wait 1.6");
-        Assert.DoesNotContain("获得木材", Run("screen"));
     }
 
     [Fact]
@@ -114,6 +112,9 @@ public class FightTests : GameTest
         Tap(tree.transform.position);
         Assert.True(WaitFor(() => Game.BackpackData.GetItemCount("Amg111001") == 2, 15));
         Assert.Equal(2, tree.Info.GHP);
+        Assert.Contains("notice \"获得木材×2\"", Run("screen"));
+        Run("wait 1.6");
+        Assert.DoesNotContain("notice", Run("screen"));
         // The harvest stopped the agent; a hold on the ground walks the player again.
         Vector3 at = PlayerPos;
         Run(FormattableString.Invariant($"hold {at.x - 3} {at.z} 1"));

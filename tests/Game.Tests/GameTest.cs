@@ -57,11 +57,12 @@ public abstract class GameTest : IDisposable
         Run("wait 0.1");
     }
 
-    // Behind the check: clears the open main screen's date switch and starts its clock again, so
-    // the real Timekeeping runs.
+    // Behind the check: clears the open main screen's date switch and starts its clock again (one
+    // clock, however often it is called), so the real Timekeeping runs.
     protected static void StartClock()
     {
         typeof(MainUiWindow).GetField("isStartTest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game.MainUiWindow, false);
+        Game.MainUiWindow.StopCoroutine("Timekeeping");
         Game.MainUiWindow.StartCoroutine("Timekeeping");
     }
 
