@@ -237,9 +237,8 @@ namespace UnityEngine
             if (Camera.main == null) return "no main camera";
             float x = Num(xs), z = Num(zs);
             Vector2 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
-            GameObject blocker = null;
-            foreach (UIWindowBase w in UIManager.WindowsTopFirst)
-                if (Blocks(w)) { blocker = w.m_bgMask != null && w.m_bgMask.activeInHierarchy ? w.m_bgMask : w.gameObject; break; }
+            UIWindowBase box = Blocker();
+            GameObject blocker = box == null ? null : box.m_bgMask != null && box.m_bgMask.activeInHierarchy ? box.m_bgMask : box.gameObject;
             Press(blocker, p);
             int n = Frames(Num(seconds));
             for (int i = 0; i < n; i++) Step();
@@ -259,8 +258,8 @@ namespace UnityEngine
             ETCJoystick j = Object.FindObjectOfType<ETCJoystick>();
             if (j == null) return "no joystick";
             if (j.thumb == null) return "the joystick has no thumb";
-            foreach (UIWindowBase w in UIManager.WindowsTopFirst)
-                if (Blocks(w)) return "blocked by " + w.GetType().Name;
+            UIWindowBase box = Blocker();
+            if (box != null) return "blocked by " + box.GetType().Name;
             bool on = x != 0f || y != 0f;
             j.thumb.anchoredPosition = new Vector2(x, y) * 100f;
             if (on != j.isTouch) (on ? j.onTouchStart : j.onTouchUp).Invoke();
@@ -285,6 +284,9 @@ namespace UnityEngine
 
         static bool Blocks(UIWindowBase w) =>
             w.GetType().Name == "MessageBoxWindow" || (w.m_bgMask != null && w.m_bgMask.activeInHierarchy);
+
+        // The top window that takes every touch, if any is open.
+        static UIWindowBase Blocker() => UIManager.WindowsTopFirst.FirstOrDefault(Blocks);
 
         static GameObject Find(string path, out string why)
         {

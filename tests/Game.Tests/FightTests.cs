@@ -28,12 +28,6 @@ public class FightTests : GameTest
 
     static void Tap(Vector3 p) => Run(FormattableString.Invariant($"tap {p.x} {p.z}"));
 
-    static bool WaitFor(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.5f) Run("wait 0.5");
-        return done();
-    }
-
     static Monster SpawnMonster(string id, Vector3 offset)
     {
         Game.CreateMonster(id, PlayerPos + offset, IdGenerater.GenerateId().ToString());

@@ -19,6 +19,13 @@ public abstract class GameTest : IDisposable
 
     protected static GameManager Game => GameManager.Instance;
 
+    // Runs half seconds until DONE holds or SECONDS have passed; tells whether it holds.
+    protected static bool WaitFor(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.5f) Run("wait 0.5");
+        return done();
+    }
+
     // Opens the save slots behind the title's test-period box and starts SLOT, then closes the
     // box that the main screen's clock opens, through UIManager, unless told to leave it.
     protected static string EnterGame(string slot = "Archive1", bool closeBox = true)

@@ -39,7 +39,7 @@ public class GuideTests : GameTest
     // attack button's reach (5), the player presses the button.
     static void AttackWhenNear()
     {
-        for (int i = 0; i < 240 && Vector3.Distance(GameObject.FindGameObjectWithTag("Enemy").transform.position, Game.player.transform.position) >= 5; i++) Run("wait 0.5");
+        WaitFor(() => Vector3.Distance(GameObject.FindGameObjectWithTag("Enemy").transform.position, Game.player.transform.position) < 5, 120);
         Run("click AttackBtn");
     }
 

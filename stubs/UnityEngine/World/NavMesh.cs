@@ -29,7 +29,6 @@ namespace UnityEngine.AI
 
         public NavMeshPath path => new NavMeshPath { corners = hasPath ? new[] { transform.position, target } : new Vector3[0] };
 
-
         // Where the agent wants to go at full speed; zero without a path or once within stoppingDistance.
         public Vector3 desiredVelocity
         {
