@@ -199,7 +199,9 @@ public class SurvivalTests : GameTest
         EnterGameSkippingGuide();
         GameObject monster = GameObject.FindGameObjectWithTag("Enemy");
         Tap(monster);
-        Assert.Same(monster, Game.player.Target);
+        // Two mantises may stand one over the other; the tap takes whichever is hit.
+        Assert.True(Game.player.Target.CompareTag("Enemy"));
+        Assert.True(Vector3.Distance(monster.transform.position, Game.player.Target.transform.position) < 1);
         GameObject collection = GameObject.FindGameObjectWithTag("Collection");
         Tap(collection);
         Assert.Same(collection, Game.player.Target);
