@@ -516,11 +516,11 @@ public class AboriginalNatives : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            // A tap on any object tagged NPC opens the dialogue for every instance of this script,
-            // not only the one that was tapped.
+            // A tap on an object tagged NPC opens the dialogue only for the instance that was
+            // tapped.
             foreach (var item in RaycastAll())
             {
-                if (item.transform.CompareTag("NPC"))
+                if (item.transform.CompareTag("NPC") && item.transform.IsChildOf(transform))
                 {
                     isclick = true;
                     timer = 1f;
@@ -547,8 +547,12 @@ public class AboriginalNatives : MonoBehaviour
             }
             else
             {
-                // Fires every frame once the timer runs out, because isclick is never reset.
-                GlobalEvent.DispatchEvent(UIEventType.HiddleNativeDialogue);
+                // Fires once when the timer runs out; a tap or a work line sets the key again.
+                if (dialogueKey != null)
+                {
+                    GlobalEvent.DispatchEvent(UIEventType.HiddleNativeDialogue);
+                    dialogueKey = null;
+                }
 
             }
         }
@@ -560,9 +564,8 @@ public class AboriginalNatives : MonoBehaviour
     /// <returns></returns>
     RaycastHit[] RaycastAll()
     {
-        // Uses touch 0 even when the input came from a mouse click. With no touches, GetTouch(0)
-        // throws.
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
+        // Uses touch 0 when there is one, otherwise the mouse position.
+        Ray ray = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0) : Input.mousePosition);
         RaycastHit[] hit = Physics.RaycastAll(ray);
         return hit;
     }

@@ -47,6 +47,13 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t is not null; t = t.parentT)
+                if (ReferenceEquals(t, p)) return true;
+            return false;
+        }
+
         public Transform Find(string path)
         {
             Transform t = this;
