@@ -224,8 +224,8 @@ public class AboriginalNativesWindow : UIWindowBase
     }
 
     /// <summary>
-    /// args is [object name, NPCType]. A second create for the same name replaces the dictionary
-    /// entry without destroying the earlier label, which then stays on screen.
+    /// args is [object name, NPCType]. A second create for the same name destroys the earlier
+    /// label and replaces the dictionary entry.
     /// </summary>
     private void CreateItem(object[] args)
     {
@@ -237,6 +237,7 @@ public class AboriginalNativesWindow : UIWindowBase
 
         if (ToggleDic.ContainsKey(item.name))
         {
+            Destroy(ToggleDic[item.name]);
             ToggleDic[item.name] = item;
         }
         else
@@ -292,6 +293,7 @@ public class AboriginalNativesWindow : UIWindowBase
         }
         if (ToggleDic.ContainsKey(item.name))
         {
+            Destroy(ToggleDic[item.name]);
             ToggleDic[item.name] = item;
         }
         else
