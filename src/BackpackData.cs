@@ -649,10 +649,24 @@ public class BackpackData
                 GameManager.Instance.PlayerData.DEF += value;
                 break;
             case "5":
-                GameManager.Instance.PlayerData.ATK += (float)Math.Round(GameManager.Instance.PlayerData.ATK * (value / 10000f),2);
+                if (value >= 0)
+                {
+                    GameManager.Instance.PlayerData.ATK += (float)Math.Round(GameManager.Instance.PlayerData.ATK * (value / 10000f),2);
+                }
+                else
+                {
+                    GameManager.Instance.PlayerData.ATK = (float)Math.Round(GameManager.Instance.PlayerData.ATK / (1 - value / 10000f), 2);
+                }
                 break;
             case "6":
-                GameManager.Instance.PlayerData.DEF += (float)Math.Round(GameManager.Instance.PlayerData.DEF * (value / 10000f), 2);
+                if (value >= 0)
+                {
+                    GameManager.Instance.PlayerData.DEF += (float)Math.Round(GameManager.Instance.PlayerData.DEF * (value / 10000f), 2);
+                }
+                else
+                {
+                    GameManager.Instance.PlayerData.DEF = (float)Math.Round(GameManager.Instance.PlayerData.DEF / (1 - value / 10000f), 2);
+                }
                 break;
             case "7":
                 GameManager.Instance.PlayerData.HP += value;
@@ -728,12 +742,22 @@ public class BackpackData
 
             if(GameManager.Instance.WarehouseData.AddItem(id, 1, num, items[id]))
             {
-                items[id].goodsCount -= num;
-                if (items[id].goodsCount == 0)
+                Light(id, -num);
+                O2(id, -num);
+                if (items.ContainsKey(id))
                 {
-                    items.Remove(id);
+                    items[id].goodsCount -= num;
+                    if (items[id].goodsCount == 0)
+                    {
+                        items.Remove(id);
+                    }
                 }
+                InitBackpackData();
                 GlobalEvent.DispatchEvent(UIEventType.RefreshItemView);
+                if (GameManager.Instance.MainUiWindow)
+                {
+                    GameManager.Instance.MainUiWindow.InitBuildItem();
+                }
             }
         }
     }
