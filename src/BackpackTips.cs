@@ -101,6 +101,7 @@ public class BackpackTips : MonoBehaviour
     {
         // A listener is added on every InitGoods call and removed in OnDisable, so each time the
         // popup is shown the Use button fires OnUseClick only once.
+        UseBtn.onClick.RemoveListener(OnUseClick);
         UseBtn.onClick.AddListener(OnUseClick);
         
         CancleBtn.onClick.AddListener(()=> {
