@@ -73,8 +73,8 @@ public class BackpackWindow : UIWindowBase
         // attachment into this skin, so later calls override earlier ones slot by slot.
         SkeletonAnimation.Skeleton.SetSkin("default");
         SpineAnimationState = SkeletonAnimation.state;
-        // Numeric keypad on touch devices. OnValueChange still parses the text with int.Parse, so
-        // the field must hold an integer whenever that runs.
+        // Numeric keypad on touch devices. OnValueChange leaves text that does not parse as it is,
+        // and Confirm then removes nothing.
         GetInputField("Num").keyboardType = TouchScreenKeyboardType.NumberPad;
         OldBtnImg = GetImage("BaseBtn");
         OldBtnRectTransform = GetRectTransform("BaseBtn");
@@ -1342,7 +1342,7 @@ public class BackpackWindow : UIWindowBase
     /// <summary>
     /// Called when the count field changes. It clamps the typed value to 1..NumMax and writes the
     /// clamped value back to the field. For example, with NumMax of 5, typing 9 gives 5 and typing
-    /// 0 gives 1. The text must parse as an integer.
+    /// 0 gives 1. Text that does not parse as an integer, such as an emptied field, is left as it is.
     /// </summary>
     public void OnValueChange()
     {
@@ -1359,7 +1359,11 @@ public class BackpackWindow : UIWindowBase
 
         // Writing the field text here can raise this handler again. The second pass sees a value
         // that is already in range and leaves it unchanged.
-        if (int.Parse(GetInputField("Num").text) >= NumMax)
+        if (!int.TryParse(GetInputField("Num").text, out int value))
+        {
+            return;
+        }
+        if (value >= NumMax)
         {
             GetInputField("Num").text = NumMax.ToString();
             CurrNum = NumMax;
@@ -1368,7 +1372,7 @@ public class BackpackWindow : UIWindowBase
             GetImage("Sub").sprite = BtnAtlas.GetSprite("Sub_ON");
             GetImage("SubMin").sprite = BtnAtlas.GetSprite("SubMin_ON");
         }
-        else if (int.Parse(GetInputField("Num").text) <= 1)
+        else if (value <= 1)
         {
             GetInputField("Num").text = 1.ToString();
             CurrNum = 1;
@@ -1379,7 +1383,7 @@ public class BackpackWindow : UIWindowBase
         }
         else
         {
-            CurrNum = int.Parse(GetInputField("Num").text);
+            CurrNum = value;
             GetImage("Sub").sprite = BtnAtlas.GetSprite("Sub_ON");
             GetImage("SubMin").sprite = BtnAtlas.GetSprite("SubMin_ON");
             GetImage("Add").sprite = BtnAtlas.GetSprite("Add_ON");
@@ -1411,14 +1415,14 @@ public class BackpackWindow : UIWindowBase
             AudioPlayManager.PlaySFX2D(soundTable.m_Resource, 1f);
         }
 
-        if (int.Parse(GetInputField("Num").text) > 0)
+        if (int.TryParse(GetInputField("Num").text, out int num) && num > 0)
         {
             switch ((GoodsType) CurGoodsItem.Item.goodsType)
             {
                 case GoodsType.Base:
                 case GoodsType.Food:
                     GameManager.Instance.BackpackData.RemoveItem(CurGoodsItem.Item.goodsId,
-                        int.Parse(GetInputField("Num").text), IsMoveToWareHouse);
+                        num, IsMoveToWareHouse);
                     break;
                 case GoodsType.Weapon:
                 case GoodsType.Equip:
@@ -1428,7 +1432,7 @@ public class BackpackWindow : UIWindowBase
                     if (equipTable.m_IsDiscard == 1)
                     {
                         GameManager.Instance.BackpackData.RemoveItem(CurGoodsItem.Item.goodsId,
-                            int.Parse(GetInputField("Num").text), IsMoveToWareHouse);
+                            num, IsMoveToWareHouse);
                     }
 
                     break;
