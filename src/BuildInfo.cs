@@ -158,19 +158,19 @@ public class BuildInfo : MonoBehaviour
 
                 // Each corner flag may be set by a different range, so a building that spans
                 // several overlapping ranges can still count as covered.
-                if (buildRight >= O2TopRightX && buildTop <= O2BottomLeftZ)
+                if (buildRight >= O2TopRightX && buildRight <= O2TopRightZ && buildTop >= O2BottomLeftX && buildTop <= O2BottomLeftZ)
                 {
                     isTopLeft = true;
                 }
-                if (buildLeft <= O2TopRightZ && buildTop <= O2BottomLeftZ)
+                if (buildLeft >= O2TopRightX && buildLeft <= O2TopRightZ && buildTop >= O2BottomLeftX && buildTop <= O2BottomLeftZ)
                 {
                     isTopRight = true;
                 }
-                if (buildLeft <= O2TopRightZ && buildBottom >= O2BottomLeftX)
+                if (buildLeft >= O2TopRightX && buildLeft <= O2TopRightZ && buildBottom >= O2BottomLeftX && buildBottom <= O2BottomLeftZ)
                 {
                     isBetweenRight = true;
                 }
-                if (buildRight >= O2TopRightX && buildBottom >= O2BottomLeftX)
+                if (buildRight >= O2TopRightX && buildRight <= O2TopRightZ && buildBottom >= O2BottomLeftX && buildBottom <= O2BottomLeftZ)
                 {
                     isBetweenLeft = true;
                 }
@@ -228,13 +228,13 @@ public class BuildInfo : MonoBehaviour
         if (BuildHp > 0)
         {
             BuildHp -= attack;
-        }
-        if (BuildHp <= 0)
-        {
-            //摧毁
-            GameManager.Instance.BuildData.RemoveKey(this.UUID.ToString());
-            DeleteBuildBuff();
-            Destroy(this.gameObject);
+            if (BuildHp <= 0)
+            {
+                //摧毁
+                GameManager.Instance.BuildData.RemoveKey(this.UUID.ToString());
+                DeleteBuildBuff();
+                Destroy(this.gameObject);
+            }
         }
     }
 
