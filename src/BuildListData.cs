@@ -159,7 +159,7 @@ public class BuildListData
             }
         }
 
-        other.BuildSort = ifBuild;
+        other.BuildSort = tempBuild.m_IsOpen == 0 ? 0 : ifBuild;
 
         // This stores the entry again; the same object was already stored at the top, so only the
         // key is rewritten.
