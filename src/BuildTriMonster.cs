@@ -32,7 +32,7 @@ public class BuildTriMonster : MonoBehaviour
                 return;
             // Only a type 1 building being placed is affected; for any other type, or when
             // Buildinfo is unset, nothing is recoloured.
-            if (GameManager.Instance.Buildinfo && GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产水
+            if (!GameManager.Instance.Buildinfo || GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产水
                 return;
             GameManager.Instance.Buildinfo.RangeCode.IsLayDown = false;
             GameManager.Instance.Buildinfo.O2Obj.GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
@@ -53,7 +53,7 @@ public class BuildTriMonster : MonoBehaviour
         {
             if (!GameManager.Instance.CurrBuild)
                 return;
-            if (GameManager.Instance.Buildinfo && GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产
+            if (!GameManager.Instance.Buildinfo || GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产
                 return;
             // Leaving an O2range marks the building placeable again and tints O2Obj cyan;
             // OnTriggerStay paints it red again on any remaining overlap.
@@ -69,7 +69,7 @@ public class BuildTriMonster : MonoBehaviour
 
         if (!buildInfo.RangeCode.IsChecked)
             return;
-        if (GameManager.Instance.Buildinfo && GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产水
+        if (!GameManager.Instance.Buildinfo || GameManager.Instance.Buildinfo.BuildTable.m_Type != 1)//检测到相撞的物体是氧气生产水
             return;
 
         if (other.transform.CompareTag("O2range"))
