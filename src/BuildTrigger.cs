@@ -93,8 +93,8 @@ public class BuildTrigger : MonoBehaviour
         {
             if (other.transform.CompareTag("Grid"))
             {
-                other.transform.GetComponent<SpriteRenderer>().color = Color.red;
-                other.transform.GetComponent<SpriteRenderer>().sortingOrder = 3;
+                other.transform.GetComponent<SpriteRenderer>().color = Color.white;
+                other.transform.GetComponent<SpriteRenderer>().sortingOrder = 2;
             }
             return;
         }
