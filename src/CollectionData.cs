@@ -80,7 +80,7 @@ public class CollectionData
     /// </summary>
     public void SetUseType(string landID, string UUID, int GHP, int DHP, bool isCanRemove = true)
     {
-        if (IsHaveCollection(landID, UUID))
+        if (CollectionDic.ContainsKey(landID) && IsHaveCollection(landID, UUID))
         {
             //删除
             var temp = GetCollectionInfo(landID, UUID);
