@@ -168,6 +168,10 @@ public class FeiChuanWindow : UIWindowBase
         {
             GameManager.Instance.AirShipData.SetValue(clickKey, isRepair);
             GetGameObject("Repair").SetActive(false);
+            for (int i = 0; i < RepairList.Count; i++)
+            {
+                RepairList[i].gameobject.SetActive(false);
+            }
             // Slot index comes from the digits after the seventh character of the key, e.g.
             // AirShip03 gives index 2; keys must keep that form.
             repairList[int.Parse(clickKey.Substring(7)) - 1].SetActive(false);
