@@ -254,8 +254,8 @@ public class FightMonster : Actor
             currentState = MonsterState.Attack;
             is_Hit = false;
         }
-        // Beyond m_PursuitRange the monster stays in Attack and keeps attacking from range.
-        if (distanceToPlayer > attackRange && distanceToPlayer < m_PursuitRange)
+        // Out of attackRange the monster goes back to chasing.
+        if (distanceToPlayer > attackRange)
         {
             currentState = MonsterState.Chase;
             is_Hit = false;
@@ -268,6 +268,10 @@ public class FightMonster : Actor
     /// </summary>
     public override void TakeDamage(int attack)
     {
+        if (currentState == MonsterState.Die)
+        {
+            return;
+        }
         currentState = MonsterState.BeAttack;
 
         if (m_Hp > 0)
@@ -310,7 +314,7 @@ public class FightMonster : Actor
         else
         {
             // On death the fight is marked won and the result window opens before the object is
-            // destroyed in the same frame.
+            // destroyed once the death animation has played.
             backObj.gameObject.SetActive(false);
             normalObj.gameObject.SetActive(true);
             if (name == "AMM100105")
@@ -327,7 +331,8 @@ public class FightMonster : Actor
             GameManager.Instance.FightData.isWin = true;
             UIManager.OpenUIWindow<FightWindow>();
 
-            Destroy(gameObject);
+            TrackEntry dieEntry = m_spineAnimationState.GetCurrent(0);
+            Destroy(gameObject, dieEntry != null && dieEntry.Animation != null ? dieEntry.Animation.Duration : 0f);
         }
     }
 
