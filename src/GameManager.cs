@@ -1529,10 +1529,10 @@ public class GameManager : MonoBehaviour
                                                 else
                                                 {
                                                     GameManager.Instance.PlayerData.IdlerNumber -= number;
+                                                    // For Amg101001, Population is lowered by the
+                                                    // amount used.
+                                                    GameManager.Instance.PlayerData.Population -= number;
                                                 }
-                                                // For every special resource, including Amg101001,
-                                                // Population is lowered by the amount used.
-                                                GameManager.Instance.PlayerData.Population -= number;
                                             }
                                             else
                                             {
