@@ -34,6 +34,14 @@ public class HelpWindow : UIWindowBase
     private float AnimTime = 0.8f;
     private Text CurLab;
     private string CurLabText;
+    /// <summary>
+    /// Bumped by SetPage so a page-turn started on an earlier topic leaves the current pages alone.
+    /// </summary>
+    private int PageVersion;
+    /// <summary>
+    /// PageVersion when the running page-turn started.
+    /// </summary>
+    private int AnimVersion;
 
     /// <summary>
     /// Labels must be translated before SetPage and the CZJS defaults, since ToggleTexts is
@@ -139,8 +147,14 @@ public class HelpWindow : UIWindowBase
         IsClick = false;
         // Drains the current page's fill from 1 to 0 to reveal the next one. CurIndex only
         // advances in the callback, so SetAmount keeps driving the outgoing page.
+        AnimVersion = PageVersion;
         AnimSystem.CustomMethodToFloat(SetAmount, 1, 0, AnimTime, 0, InterpType.Default, false, RepeatType.Once, -1, (obj) =>
         {
+            if (AnimVersion != PageVersion)
+            {
+                IsClick = true;
+                return;
+            }
             // After the increment the Next button is disabled on the last page, e.g. CurIndex 5 of
             // 6.
             CurIndex += 1;
@@ -163,8 +177,14 @@ public class HelpWindow : UIWindowBase
         // Decremented before animating so SetAmount refills the previous page (0 to 1), covering
         // the current one again.
         CurIndex -= 1;
+        AnimVersion = PageVersion;
         AnimSystem.CustomMethodToFloat(SetAmount, 0, 1, AnimTime, 0, InterpType.Default, false, RepeatType.Once, -1, (obj) =>
         {
+            if (AnimVersion != PageVersion)
+            {
+                IsClick = true;
+                return;
+            }
             GetButton("Pre").interactable = true;
             GetButton("Next").interactable = true;
             if (CurIndex == 0)
@@ -177,10 +197,15 @@ public class HelpWindow : UIWindowBase
 
     /// <summary>
     /// Animation callback. Writes to whichever page CurIndex points at, so CurIndex must be set for
-    /// the right page before the animation starts.
+    /// the right page before the animation starts. A page-turn begun on an earlier topic writes
+    /// nothing.
     /// </summary>
     private void SetAmount(float var)
     {
+        if (AnimVersion != PageVersion)
+        {
+            return;
+        }
         Pages[CurIndex].fillAmount = var;
     }
 
@@ -277,6 +302,7 @@ public class HelpWindow : UIWindowBase
         // Resets to the first page, and Pre starts disabled because CurIndex is 0.
         MaxIndex = maxIndex;
         CurIndex = 0;
+        PageVersion += 1;
 
         // Single-page topics hide the Pre/Next buttons entirely.
         if (MaxIndex > 1)
