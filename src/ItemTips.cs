@@ -63,8 +63,8 @@ public class ItemTips : MonoBehaviour {
     }
 
     /// <summary>
-    /// Listeners are added on every enable. OnDisable removes only the use listener, so the two
-    /// cancel listeners pile up each time the popup is reopened.
+    /// Listeners are added on every enable. OnDisable removes the use and cancel listeners, so
+    /// they do not pile up when the popup is reopened.
     /// </summary>
     private void OnEnable()
     {
@@ -92,6 +92,7 @@ public class ItemTips : MonoBehaviour {
         // Reset the shared widgets first, because the popup is reused and an earlier item may have
         // hidden or shown them.
         UseBtn.gameObject.SetActive(true);
+        UseText.gameObject.SetActive(true);
         TimeText.gameObject.SetActive(false);
         WatchVideoText.gameObject.SetActive(false);
         WatchVideoImg.gameObject.SetActive(false);
@@ -516,8 +517,8 @@ public class ItemTips : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Stops the countdown, resets the source icons to the placeholder, and removes the use
-    /// listener so reopening does not call OnUseClick twice.
+    /// Stops the countdown, resets the source icons to the placeholder, and removes the use and
+    /// cancel listeners so reopening does not call them twice.
     /// </summary>
     private void OnDisable()
     {
@@ -528,20 +529,20 @@ public class ItemTips : MonoBehaviour {
         }
         GameManager.Instance.VivoSDK.ShowProb();
         UseBtn.onClick.RemoveListener(OnUseClick);
+        CancleBtn.onClick.RemoveListener(OnCancleClick);
+        CancleBg.onClick.RemoveListener(OnCancleClick);
     }
     private void InitEvent() {
         UseBtn.onClick.AddListener(OnUseClick);
-        CancleBtn.onClick.AddListener(() => {
-            GameManager.Instance.ClickButtonSFX();
-            gameObject.SetActive(false);
-        });
-        CancleBg.onClick.AddListener(() =>
-        {
-            GameManager.Instance.ClickButtonSFX();
-            gameObject.SetActive(false);
-        });
+        CancleBtn.onClick.AddListener(OnCancleClick);
+        CancleBg.onClick.AddListener(OnCancleClick);
 
 
+    }
+    private void OnCancleClick()
+    {
+        GameManager.Instance.ClickButtonSFX();
+        gameObject.SetActive(false);
     }
 
     /// <summary>
