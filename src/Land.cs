@@ -239,8 +239,8 @@ public class Land : MonoBehaviour
     //更新探索状态
     public void UpdateExplore()
     {   
-        // The origin tile updates its saved data and spawns its monsters on every call, not just
-        // the first.
+        // The origin tile updates its saved data and spawns any of its monsters not yet present
+        // on every call, not just the first.
         if(transform.position == Vector3.zero)
         {
             IsExplore = true;
@@ -557,22 +557,20 @@ public class Land : MonoBehaviour
             Vector3 pos = new Vector3(Random.Range(xMin, xMax), 0, Random.Range(yMin, yMax));
 
             Collider[] colliders = Physics.OverlapSphere(pos, 2f);
+            bool blocked = false;
 
             for (int i = 0; i < colliders.Length; i++)
             {
                 if (colliders[i].gameObject.CompareTag("Build")||colliders[i].gameObject.CompareTag("Enemy")||
                     colliders[i].gameObject.CompareTag("Collection"))
                 {
-                    break;
-                }
-                else
-                {
-                    result = pos;
+                    blocked = true;
                     break;
                 }
             }
 
-            result = pos;
+            if (!blocked)
+                result = pos;
         }
         return result;
     }
@@ -639,6 +637,8 @@ public class Land : MonoBehaviour
     public void InitNewMonster()
     {
         InitAllMonster();
+        if (!GameManager.Instance.MonsterData.GetMonsters().ContainsKey(UUID.ToString()))
+            return;
         // InitAllMonster runs first, so the list read here also holds the records just added.
         var list = GameManager.Instance.MonsterData.GetMonsters()[UUID.ToString()];
         for (int i = 0; i < list.Count; i++)
@@ -833,21 +833,20 @@ public class Land : MonoBehaviour
 
             //获取范围内的碰撞体
             Collider[] overlappedColliders = Physics.OverlapSphere(result, 0.5f);
+            bool blocked = false;
 
             for (int i = 0; i < overlappedColliders.Length; i++)
             {
                 if (overlappedColliders[i].gameObject.CompareTag("Build")||
                     overlappedColliders[i].gameObject.CompareTag("Enemy"))
                 {
+                    blocked = true;
                     break;
-                }
-                else
-                {
-                    pos = result;
                 }
             }
 
-            pos = result;
+            if (!blocked)
+                pos = result;
         }
         return pos;
     }
@@ -930,7 +929,7 @@ public class Land : MonoBehaviour
 
                 bool isAtDayState = MonsterIsAtDayState(monsterTable);
 
-                if (isAtDayState)
+                if (isAtDayState && !IsContainKey(list[i]))
                 {
                     MonsterInfo info = list[i];
                     info.IsBeCover = false;
@@ -1126,12 +1125,12 @@ public class Land : MonoBehaviour
                     colliders[i].gameObject.CompareTag("Build")||
                     Vector3.Distance(result, Vector3.zero) < 15f)
                 {
+                    pos = Vector3.zero;
                     break;
                 }
                 else
                 {
                     pos = result;
-                    break;
                 }
             }
         }
