@@ -65,8 +65,8 @@ public class ManualWindow : UIWindowBase
 
         AddOnClickListener("Close", OnCloseClick);
 
-        // Subscribed on every OnOpen; CloseGameUI removes it, but closing with the Close button
-        // does not.
+        // Subscribed on every OnOpen; CloseGameUI removes it, and so does closing with the Close
+        // button.
         GlobalEvent.AddEvent(UIEventType.CloseGameUI, CloseGameUI);
     }
 
@@ -92,6 +92,7 @@ public class ManualWindow : UIWindowBase
 
     private void OnCloseClick(InputUIOnClickEvent inputEvent)
     {
+        GlobalEvent.RemoveEvent(UIEventType.CloseGameUI, CloseGameUI);
         GameManager.Instance.CloseWindowSFX();
         UIManager.CloseUIWindow(this, true, (UI, objs) =>
         {
