@@ -202,8 +202,8 @@ public class Monster : Actor
             playerUnit = GameObject.FindGameObjectWithTag("Player");
         }
 
-        // Trap damage ticks every m_DeltaTime seconds until bufftime runs out. Each tick can kill
-        // through MonsterDie.
+        // Trap damage ticks every m_DeltaTime seconds until bufftime runs out or the monster dies.
+        // Each tick can kill through MonsterDie.
         if (isTrap)
         {
             intervalTime -= Time.deltaTime;
@@ -215,9 +215,10 @@ public class Monster : Actor
                 m_Hp -= (int)buffTable.m_effectParam1[0];
                 MonsterDie();
             }
-            if (bufftime < 0)
+            if (bufftime < 0 || currentState == MonsterState.Die)
             {
                 isTrap = false;
+                bufftime = 0;
             }
         }
 
@@ -330,7 +331,7 @@ public class Monster : Actor
                 {
                     is_Normal = true;
                     // The flee target scales the offset away from the player by the warning range.
-                    target = (transform.position - playerUnit.transform.position) * m_WaringRange;
+                    target = transform.position + (transform.position - playerUnit.transform.position) * m_WaringRange;
                     TrunDir(target - transform.position);
                     if (name == "AMM100105")
                     {
@@ -1244,8 +1245,12 @@ public class Monster : Actor
 
     public override void TakeDamage(int attack)
     {
-        // Any hit pulls the monster into combat: it fights back at close range and chases
-        // otherwise, whatever its usual behaviour.
+        if (currentState == MonsterState.Die)
+        {
+            return;
+        }
+        // Any hit on a living monster pulls it into combat: it fights back at close range and
+        // chases otherwise, whatever its usual behaviour.
         if (Vector3.Distance(transform.position, playerUnit.transform.position) < attackRange)
         {
             currentState = MonsterState.BeAttack;
@@ -1406,14 +1411,14 @@ public class Monster : Actor
         Vector2 dir;
         dir.x = transform.position.x - playerUnit.transform.position.x;
         dir.y = transform.position.z - playerUnit.transform.position.z;
-        float angle = Vector2.SignedAngle(dir, Vector2.right);
+        float angle = Vector2.SignedAngle(Vector2.right, dir);
         angle = UnityEngine.Random.Range(angle - 30, angle + 30);
         // The retreat point is placed just outside the light radius, between LightDis and LightDis
         // + 1 from the player.
         float radius = UnityEngine.Random.Range(GameManager.Instance.PlayerData.LightDis, GameManager.Instance.PlayerData.LightDis + 1);
         pos.y = 0;
-        pos.x = radius * Mathf.Cos(angle);
-        pos.z = radius * Mathf.Sin(angle);
+        pos.x = radius * Mathf.Cos(angle * Mathf.Deg2Rad);
+        pos.z = radius * Mathf.Sin(angle * Mathf.Deg2Rad);
         pos.x += playerUnit.transform.position.x;
         pos.z += playerUnit.transform.position.z;
         return pos;
