@@ -197,7 +197,7 @@ public class PlaceWindow : UIWindowBase
                 }
                 if (GameManager.Instance.WarehouseData.IsHaveItem(curBuildInfo.BuildTable.m_WreckItem))
                 {
-                    isCanDelete = false;
+                    isCanDelete = true;
                 }
             }
             if (isCanDelete)
