@@ -159,9 +159,9 @@ public class ShopItemInfo : MonoBehaviour
                     if (itemType == 402)
                     {
                         GameManager.Instance.PlayerData.Diamond -= CurrNum * price;
-                        // buyGold is added once per click, whatever CurrNum is, while CurrNum *
-                        // price diamonds are taken.
-                        GameManager.Instance.PlayerData.Gold += buyGold;
+                        // buyGold is added once per unit, matching the CurrNum * price diamonds
+                        // taken.
+                        GameManager.Instance.PlayerData.Gold += buyGold * CurrNum;
                         allPriceText.text = GameManager.Instance.PlayerData.Diamond.ToString();
                     }
                     else if (GameManager.Instance.BackpackData.SelfChequerCount + CurrNum <= GameManager.Instance.BackpackData.AllChequerCount)
@@ -230,8 +230,8 @@ public class ShopItemInfo : MonoBehaviour
     void OnClickAdd()
     {
         GameManager.Instance.ClickButtonSFX();
-        // Compared with == only, so the guard holds only while CurrNum never exceeds NumMax.
-        if (CurrNum == NumMax)
+        // Also holds when a partial buy has left CurrNum above NumMax.
+        if (CurrNum >= NumMax)
         {
             return;
         }
