@@ -120,8 +120,9 @@ public class ShopNpc : MonoBehaviour
     /// <returns></returns>
     RaycastHit[] RaycastAll()
     {
-        // Reads touch 0 even for a mouse click. It throws when there are no touches.
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
+        // Reads touch 0 when there is one, otherwise the mouse position.
+        Vector3 screenPos = Input.touchCount > 0 ? new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0) : new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        Ray ray = Camera.main.ScreenPointToRay(screenPos);
 
         RaycastHit[] hit = Physics.RaycastAll(ray);
 
