@@ -84,9 +84,8 @@ public class SpecialResourceData
         {
             if(itemID == item.Key)
             {
-                // The comparison is strict: holding exactly count returns false, and a missing key
-                // also returns false.
-                bResult = item.Value > count ? true : false;
+                // Holding at least count returns true; a missing key returns false.
+                bResult = item.Value >= count ? true : false;
                 break;
             }
         }
@@ -104,9 +103,8 @@ public class SpecialResourceData
         }
         else
         {
-            // This adds to an existing count rather than overwriting it, so it acts the same as
-            // AddSpecialResource without the zero clamp.
-            items[itemID] += count;
+            // This overwrites an existing count with the given value.
+            items[itemID] = count;
         }
     }
 
