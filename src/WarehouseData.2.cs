@@ -302,6 +302,7 @@ public class WarehouseData
         // The category comes from the item table's m_Type for the config id, not from the type
         // argument. The type argument is only used later for rollback.
         ItemTableGenerate itemTableGenerate = DataGenerateManager<ItemTableGenerate>.GetData(id.Split('_')[0]);    
+        List<string> addedKeys = new List<string>();
         switch (itemTableGenerate.m_Type)//这里和背包的逻辑没有很大差距，区别在于存的数值是总和，而不是背包那个准确的数量
         {
             case 1:
@@ -366,6 +367,7 @@ public class WarehouseData
                         
 
                         EwraponlItems.Add(b_item.goodsId, b_item);
+                        addedKeys.Add(b_item.goodsId);
                     }
                 }
                 B_Ewrapon = true;
@@ -401,6 +403,7 @@ public class WarehouseData
                             b_item.time = int.Parse(itemTableGenerate.m_UseNum);
                         }
                         EquiplItems.Add(b_item.goodsId, b_item);
+                        addedKeys.Add(b_item.goodsId);
                     }
                 }
                 B_Equip = true;
@@ -411,7 +414,16 @@ public class WarehouseData
         GlobalEvent.DispatchEvent(UIEventType.BlinkWarehous);
         // Returns false when the add went over capacity. In that case the items have already been
         // removed again.
-        return GetUseGirdNum(id,type,num);
+        bool bAdded = GetUseGirdNum(id,type,num);
+        if (!bAdded)
+        {
+            foreach (string key in addedKeys)
+            {
+                EwraponlItems.Remove(key);
+                EquiplItems.Remove(key);
+            }
+        }
+        return bAdded;
     }
 
     /// <summary>
@@ -507,7 +519,7 @@ public class WarehouseData
                 // to avoid recursing.
                 if (!isSelf)
                 {
-                    GetUseGirdNum(id, type, num);
+                    SetNum();
                     GlobalEvent.DispatchEvent(UIEventType.RefreshItemView);//转移至背包的时候由于建造栏生产界面已经关闭了，所以需要动态刷新
 
                     if (GameManager.Instance.MainUiWindow)
