@@ -519,12 +519,12 @@ public class WarehouseWindow : UIWindowBase
             AudioPlayManager.PlaySFX2D(data.m_Resource);
         }
         // The amount is parsed again from the input field rather than taken from CurrNum. Text
-        // that is not a number throws here, and 0 or less does nothing at all.
-        if (int.Parse(GetInputField("Num").text) > 0)
+        // that is not a number, like 0 or less, does nothing at all.
+        if (int.TryParse(GetInputField("Num").text, out int num) && num > 0)
         {
             // The removal runs before UpdateInfo, so the detail panel shows the state after the
             // removal. HideTips comes last so the popup closes only after the data has changed.
-            GameManager.Instance.WarehouseData.RemoveItem(itemID, CurrIconDrag.ItemInfo.m_Type, int.Parse(GetInputField("Num").text), IsToBackpack);
+            GameManager.Instance.WarehouseData.RemoveItem(itemID, CurrIconDrag.ItemInfo.m_Type, num, IsToBackpack);
             UpdateInfo();
             HideTips();
             if (!GameManager.Instance.DeathRecordData.IsGuideOver)
@@ -546,6 +546,11 @@ public class WarehouseWindow : UIWindowBase
     /// </summary>
     public void OnValueChange()
     {
+        int inputNum;
+        if (!int.TryParse(GetInputField("Num").text, out inputNum) && NumMax != 1)
+        {
+            return;
+        }
         if (NumMax == 1)
         {
             GetImage("Sub").sprite = BtnAtlas.GetSprite("Sub_OFF");
@@ -555,7 +560,7 @@ public class WarehouseWindow : UIWindowBase
             GetInputField("Num").text = "1";
             CurrNum = 1;
         }
-        else if (int.Parse(GetInputField("Num").text) >= NumMax)
+        else if (inputNum >= NumMax)
         {
             GetInputField("Num").text = NumMax.ToString();
             CurrNum = NumMax;
@@ -565,7 +570,7 @@ public class WarehouseWindow : UIWindowBase
             GetImage("SubMin").sprite = BtnAtlas.GetSprite("SubMin_ON");
             Debug.Log("数量过多");
         }
-        else if (int.Parse(GetInputField("Num").text) <= 1)
+        else if (inputNum <= 1)
         {
             GetInputField("Num").text = "1";
             CurrNum = 1;
@@ -576,7 +581,7 @@ public class WarehouseWindow : UIWindowBase
         }
         else
         {
-            CurrNum = int.Parse(GetInputField("Num").text);
+            CurrNum = inputNum;
             GetImage("Sub").sprite = BtnAtlas.GetSprite("Sub_ON");
             GetImage("SubMin").sprite = BtnAtlas.GetSprite("SubMin_ON");
             GetImage("Add").sprite = BtnAtlas.GetSprite("Add_ON");
