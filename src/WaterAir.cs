@@ -178,8 +178,9 @@ public class WaterAir : MonoBehaviour
             if (parent != null)
             {
                 transform.parent = parent.transform;
-                // Adds the parent building's own GameObject to waterList, not this bubble.
-                parent.waterList.Add(parent.gameObject);//挂载的同时添加进建筑物内的列表中
+                // Adds this bubble to waterList once.
+                if (!parent.waterList.Contains(gameObject))
+                    parent.waterList.Add(gameObject);//挂载的同时添加进建筑物内的列表中
                 transform.localPosition = pos;
                 transform.localScale = Vector3.one;
             }
