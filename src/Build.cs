@@ -482,7 +482,7 @@ public class Build : MonoBehaviour
     private RaycastHit[] RaycastAll()
     {
         //发射一条射线经过鼠标点击的位置
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
+        Ray ray = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0) : Input.mousePosition);
         RaycastHit[] hit = Physics.RaycastAll(ray);
         return hit;
     }

@@ -2793,7 +2793,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private RaycastHit[] RaycastAll()
     {
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
+        Ray ray = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0) : Input.mousePosition);
         return Physics.RaycastAll(ray);
     }
 
@@ -2813,7 +2813,7 @@ public class Player : MonoBehaviour
         if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) ||
             (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)))
         {
-            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) // 是否点击了UGUI
+            if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) // 是否点击了UGUI
             {
                 isOnUI = true;
             }
