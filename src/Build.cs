@@ -341,7 +341,7 @@ public class Build : MonoBehaviour
                     {
                         oldpos = hit.transform.position;
                         //有氧建筑监听周围是否覆盖范围
-                        if (!GameManager.Instance.Buildinfo.O2Obj)
+                        if (GameManager.Instance.Buildinfo && !GameManager.Instance.Buildinfo.O2Obj)
                         {
                             GameManager.Instance.Buildinfo.Monitor();
                         }

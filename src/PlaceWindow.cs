@@ -718,7 +718,7 @@ public class PlaceWindow : UIWindowBase
 
                     GameManager.Instance.CurrBuild.transform.position = tempBuidData.Pos;
                 }
-                if (GameManager.Instance.CurrBuild && GameManager.Instance.Buildinfo.O2Obj)
+                if (GameManager.Instance.CurrBuild && GameManager.Instance.Buildinfo && GameManager.Instance.Buildinfo.O2Obj)
                 {
                     // Resets the air-supply tint to cyan.
                     GameManager.Instance.Buildinfo.O2Obj.GetComponent<SpriteRenderer>().color = new Color(0f,1f,1f, 1f);
