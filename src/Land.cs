@@ -676,6 +676,8 @@ public class Land : MonoBehaviour
 
     public void InitOldMonster(bool isAtNormalLand = true)
     {
+        if (!GameManager.Instance.MonsterData.GetMonsters().ContainsKey(UUID.ToString()))
+            return;
         var list = GameManager.Instance.MonsterData.GetMonsters()[UUID.ToString()];
         for (int i = 0; i < list.Count; i++)
         {
@@ -1004,12 +1006,12 @@ public class Land : MonoBehaviour
                     overlappedColliders[i].gameObject.CompareTag("Enemy") ||
                     Vector3.Distance(result,Vector3.zero) < 14f)
                 {
+                    pos = Vector3.zero;
                     break;
                 }
                 else
                 {
                     pos = result;
-                    break;
                 }
             }
 
