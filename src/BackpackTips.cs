@@ -100,13 +100,17 @@ public class BackpackTips : MonoBehaviour
     void InitEvent()
     {
         // A listener is added on every InitGoods call and removed in OnDisable, so each time the
-        // popup is shown the Use button fires OnUseClick only once.
+        // popup is shown the Use button fires OnUseClick only once, and Cancel OnCancleClick once.
         UseBtn.onClick.RemoveListener(OnUseClick);
         UseBtn.onClick.AddListener(OnUseClick);
         
-        CancleBtn.onClick.AddListener(()=> {
-            GameManager.Instance.ClickButtonSFX();
-            gameObject.SetActive(false);
-        });
+        CancleBtn.onClick.RemoveListener(OnCancleClick);
+        CancleBtn.onClick.AddListener(OnCancleClick);
+    }
+
+    void OnCancleClick()
+    {
+        GameManager.Instance.ClickButtonSFX();
+        gameObject.SetActive(false);
     }
 }
