@@ -251,6 +251,8 @@ public class CraftTests : GameTest
         }
         Assert.Equal(0, BagN("Amg111004") + StoreN("Amg111004"));
         Run("click AirShip02");
+        // AirShip04's second cost row is hidden after its repair, so no press reaches a cost AirShip02 lacks.
+        Assert.DoesNotContain("Error:", Run("down Goods2"));
         Run("click RepairBtn");
         Assert.True(Game.AirShipData.GetIsStart());
         Assert.Equal(0, BagN("Amg111001") + BagN("Amg111002") + BagN("Amg111003"));
@@ -327,6 +329,20 @@ public class CraftTests : GameTest
         Assert.Equal(0, Game.SpecialResourceData.GetValue("Amg101010"));
         Assert.Equal(parts - 1, BagN("Amg111004"));
         Assert.NotEqual(0, Game.CookData.Cooks["Mic10301"].Times);
+    }
+
+    [Fact]
+    public void AutoPowerRunsSpendEnergyButNoPeople()
+    {
+        EnterGameSkippingGuide();
+        Game.SpecialResourceData.AddSpecialResource("Amg101010", 4);
+        Bag("Amg111004", 2);
+        int people = Game.PlayerData.Population;
+        Station("Arc100021", 6);
+        Run("click Self");
+        Pass(10);
+        Assert.Equal(0, Game.SpecialResourceData.GetValue("Amg101010"));
+        Assert.Equal(people, Game.PlayerData.Population);
     }
 
     [Fact]

@@ -100,6 +100,10 @@ public class ItemTests : GameTest
         Open("BackpackBtn");
         DragTo("Warehouse");
         Assert.Contains("Num [input \"1\"]", Run("screen"));
+        // The player may empty the count to type another; the field stays empty meanwhile.
+        Assert.DoesNotContain("Error:", Run("type Num"));
+        Assert.Contains("Num [input \"\"]", Run("screen"));
+        Run("type Num 1");
         Run("click Add");
         Run("click Confirm");
         Assert.Equal(2, WhBase("Amg111001"));
@@ -216,6 +220,11 @@ public class ItemTests : GameTest
         Assert.Contains("Volume \"8 / 20\"", Run("screen"));
         Run("click WarehouseInfo");
         Open("WarehouseWindow/Backpack");
+        Assert.DoesNotContain("Error:", Run("type Num"));
+        Assert.Contains("Num [input \"\"]", Run("screen"));
+        Assert.DoesNotContain("Error:", Run("click Confirm"));
+        Assert.Equal(8, WhBase("Amg111001"));
+        Run("type Num 1");
         Run("click Add");
         Run("click Confirm");
         Assert.Equal(2, Bag.GetItemCount("Amg111001"));
