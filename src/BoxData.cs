@@ -46,10 +46,10 @@ public class BoxData
     {
         // Ids may carry a suffix after an underscore; only the part before the first underscore is
         // looked up in the item table.
-        string sssss = Id.Split('_')[0];
-        ItemTableGenerate tmb = DataGenerateManager<ItemTableGenerate>.GetData(sssss);
+        string itemId = Id.Split('_')[0];
+        ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(itemId);
         bool t = false;
-        if (tmb.m_ItemType == 98 || tmb.m_ItemType == 99 || tmb.m_ItemType == 100)
+        if (itemTable.m_ItemType == 98 || itemTable.m_ItemType == 99 || itemTable.m_ItemType == 100)
         {
             t = true;
         }

@@ -1300,8 +1300,8 @@ public class CookingInfo : MonoBehaviour
             // button is only enabled when Init found enough.
             if (GameManager.Instance.WindowType != WindowType.LRXW)
             {
-                SoundTableGenerate Os1 = (SoundTableGenerate)DataGenerateManager<SoundTableGenerate>.GetData("Sou20306");
-                AudioPlayManager.PlaySFX2D(Os1.m_Resource);
+                SoundTableGenerate soundTable = (SoundTableGenerate)DataGenerateManager<SoundTableGenerate>.GetData("Sou20306");
+                AudioPlayManager.PlaySFX2D(soundTable.m_Resource);
                 //消耗材料(消耗)
                 foreach (var item in CookTable.m_FoodMaterial)
                 {

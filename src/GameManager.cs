@@ -382,10 +382,10 @@ public class GameManager : MonoBehaviour
     public void CreateEngonus(ListGuildGenerate ListGuide, FGuideData fGuide)
     {
         EngonusDic.Clear();
-        GameObject particle = GameObjectManager.CreateGameObject("Engonus", null);
-        particle.transform.position = new Vector3(-20, 0, 5);
-        Engonus engonus = particle.GetComponent<Engonus>();
-        engonus.StartPos = particle.transform.position;
+        GameObject engonusObj = GameObjectManager.CreateGameObject("Engonus", null);
+        engonusObj.transform.position = new Vector3(-20, 0, 5);
+        Engonus engonus = engonusObj.GetComponent<Engonus>();
+        engonus.StartPos = engonusObj.transform.position;
         engonus.EndPos = new Vector3(-2f, 0f, -2f);
         engonus.ListGuide = ListGuide;
         engonus.fGuide = fGuide;
@@ -393,10 +393,10 @@ public class GameManager : MonoBehaviour
         EngonusDic.Add("土著A", engonus);
 
 
-        GameObject particle1 = GameObjectManager.CreateGameObject("Engonus", null);
-        particle1.transform.position = new Vector3(-20, 0, -1);
-        Engonus engonus1 = particle1.GetComponent<Engonus>();
-        engonus1.StartPos = particle1.transform.position;
+        GameObject engonusObj1 = GameObjectManager.CreateGameObject("Engonus", null);
+        engonusObj1.transform.position = new Vector3(-20, 0, -1);
+        Engonus engonus1 = engonusObj1.GetComponent<Engonus>();
+        engonus1.StartPos = engonusObj1.transform.position;
         engonus1.EndPos = new Vector3(-3f, 0f, -3f);
         engonus1.ListGuide = ListGuide;
         engonus1.fGuide = fGuide;

@@ -178,7 +178,7 @@ public class JoystickWindow : UIWindowBase
             joystick.isTouch = false;
             joystick.isOnDrag = false;
         }
-        AAAAAAA();
+        RefreshDirection();
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ public class JoystickWindow : UIWindowBase
     /// <summary>
     /// Runs every frame from Update.
     /// </summary>
-    public void AAAAAAA()
+    public void RefreshDirection()
     {
         if (joystick.isOnDrag)
         {

@@ -575,7 +575,7 @@ public class Land : MonoBehaviour
         return result;
     }
 
-    public void AAAAA()
+    public void ClearItems()
     {
        foreach (var item in items)
         {

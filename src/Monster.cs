@@ -1427,9 +1427,9 @@ public class Monster : Actor
     private bool IsAtO2Range(Vector3 pos)
     {
         bool isAtO2Range = false; 
-        GameObject[] gogogoo = GameObject.FindGameObjectsWithTag("O2range");
+        GameObject[] o2Ranges = GameObject.FindGameObjectsWithTag("O2range");
         float X_left, X_right, Z_left, Z_right;
-        foreach (GameObject go in gogogoo) {
+        foreach (GameObject go in o2Ranges) {
             // Each zone is a square with a half-width of 5 times the zone's X scale, and that X
             // scale is used for both axes. For example, a zone at x=10 with scale 2 covers x from
             // 0 to 20.

@@ -145,9 +145,9 @@ public class WorkersInWindow:UIWindowBase
 
         // Station must be read before it is overwritten. The difference goes back to the idle
         // pool: cutting 4 to 1 adds 3 idlers, and raising 1 to 4 removes 3.
-        int XX = fBuildData.Station - CurrNum;//原来的数据
+        int idlerChange = fBuildData.Station - CurrNum;//原来的数据
         fBuildData.Station = CurrNum;//新数据
-        GameManager.Instance.PlayerData.IdlerNumber += XX;
+        GameManager.Instance.PlayerData.IdlerNumber += idlerChange;
 
         // Saves the entry only after both the station and idle counts have been updated.
         GameManager.Instance.BuildData.UpDataValue(fBuildData);
