@@ -89,7 +89,7 @@ public class CookingInfo : MonoBehaviour
         // Timer is copied from the shared record, so a run started from another entry or a saved
         // game shows up here on the next refresh.
         Timer = GameManager.Instance.CookData.Cooks[cookId].Times;//设置定时器数据
-        CookTable = (CookTableGenerate)DataGenerateManager<CookTableGenerate>.GetData(cookId);
+        CookTable = DataGenerateManager<CookTableGenerate>.GetData(cookId);
         Name.text = GameManager.Instance.GetLanguageByString(CookTable.m_TID);//设置名称
 
         GameManager.Instance.Begin = true;
@@ -144,7 +144,7 @@ public class CookingInfo : MonoBehaviour
                     // stripped before splitting, so itemNum[0] is the id and itemNum[1] the
                     // required count.
                     string[] itemNum = item.Replace("\"", string.Empty).Split(',');
-                    ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]);
+                    ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]);
                     int itemCount = 0;
                     // Type -1 items are resources rather than stackable goods. Their amount comes
                     // from SpecialResourceData, except Amg101001, whose amount is read from
@@ -221,7 +221,7 @@ public class CookingInfo : MonoBehaviour
                 {
                     //物品的Id表里索引(索引)
                     string[] itemNum = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-                    ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]);
+                    ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]);
                     int itemCount = 0;
                     if (itemTable.m_Type == -1)//资源类型
                     {
@@ -353,7 +353,7 @@ public class CookingInfo : MonoBehaviour
                     FGuideData Task = GameManager.Instance.GuideData.Task;
                     if (Task != null && Task.CurGuideID == "Task00609" && CookTable.m_key == "Mic10109")
                     {
-                        var itemdata = (ListGuildGenerate)DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
+                        var itemdata = DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
                         Task.CurGuideID = itemdata.m_key;
                         Task.NextGuideID = itemdata.m_NextID;
                         GameManager.Instance.GuideData.SetNewGuideData(Task);
@@ -384,7 +384,7 @@ public class CookingInfo : MonoBehaviour
                     FGuideData Task = GameManager.Instance.GuideData.Task;
                     if (Task != null && Task.CurGuideID == "Task00609" && CookTable.m_key == "Mic10109")
                     {
-                        var itemdata = (ListGuildGenerate)DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
+                        var itemdata = DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
                         Task.CurGuideID = itemdata.m_key;
                         Task.NextGuideID = itemdata.m_NextID;
                         GameManager.Instance.GuideData.SetNewGuideData(Task);
@@ -540,7 +540,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"",string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"",string.Empty).Split('|');
             for(int i = 0; i < numbers.Length; i++)
@@ -624,7 +624,7 @@ public class CookingInfo : MonoBehaviour
                 // The scale is reset because a newly created or cloned row under the layout may
                 // not come in at scale 1.
                 Original.GetComponent<RectTransform>().localScale = Vector3.one;
-                ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(item);
+                ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(item);
                 Original.GetComponent<CookingInfo1>().SetValuer(CookingWindow, itemTable, ItemIcon.GetSprite(itemTable.m_Icon), CookTable.m_OutputNum[i]);
             }
         }
@@ -665,7 +665,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             // index counts only the rows actually filled, so accepted attributes fill rows 0, 1, 2
@@ -732,7 +732,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             for (int i = 0; i < numbers.Length; i++)
@@ -785,7 +785,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             for (int i = 0; i < numbers.Length; i++)
@@ -838,7 +838,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             for (int i = 0; i < numbers.Length; i++)
@@ -891,7 +891,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             for (int i = 0; i < numbers.Length; i++)
@@ -944,7 +944,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             for (int i = 0; i < numbers.Length; i++)
@@ -998,7 +998,7 @@ public class CookingInfo : MonoBehaviour
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
 
                 string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-                ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+                ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
                 string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
                 string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
                 int index = 0;
@@ -1021,7 +1021,7 @@ public class CookingInfo : MonoBehaviour
             // until three are used.
             if (itemTable.m_UseType == "401" || itemTable.m_UseType == "402" || itemTable.m_UseType == "403")
             {
-                EquipTableGenerate detailsTable = (EquipTableGenerate)DataGenerateManager<EquipTableGenerate>.GetData(items[0]);
+                EquipTableGenerate detailsTable = DataGenerateManager<EquipTableGenerate>.GetData(items[0]);
                 for (int i = 0; i < detailsTable.m_BaseNum.Length; i++)
                 {
                     if (detailsTable.m_BaseNum[i] != "0")
@@ -1073,7 +1073,7 @@ public class CookingInfo : MonoBehaviour
             }
             AttributeConditions.transform.parent.parent.gameObject.SetActive(true);
             string[] items = CookTable.m_Output[0].Replace("\"", string.Empty).Split(',');
-            ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
+            ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(items[0]);
             string[] type = itemTable.m_UseType.Replace("\"", string.Empty).Split('|');
             string[] numbers = itemTable.m_UseNum.Replace("\"", string.Empty).Split('|');
             int index = 0;
@@ -1092,7 +1092,7 @@ public class CookingInfo : MonoBehaviour
             }
             if (itemTable.m_UseType == "401" || itemTable.m_UseType == "402" || itemTable.m_UseType == "403")
             {
-                EquipTableGenerate detailsTable = (EquipTableGenerate)DataGenerateManager<EquipTableGenerate>.GetData(items[0]);
+                EquipTableGenerate detailsTable = DataGenerateManager<EquipTableGenerate>.GetData(items[0]);
                 for (int i = 0; i < detailsTable.m_BaseNum.Length; i++)
                 {
                     if (detailsTable.m_BaseNum[i] != "0")
@@ -1164,7 +1164,7 @@ public class CookingInfo : MonoBehaviour
             if (Task != null && Task.CurGuideID == "Task00501" && CookTable.m_key == "Mic10109")
             {
                 ONBtn.transform.Find("Guide").gameObject.SetActive(false);
-                var itemdata = (ListGuildGenerate)DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
+                var itemdata = DataGenerateManager<ListGuildGenerate>.GetData(Task.NextGuideID);
                 Task.CurGuideID = itemdata.m_key;
                 Task.NextGuideID = itemdata.m_NextID;
                 GameManager.Instance.GuideData.SetNewGuideData(Task);
@@ -1198,7 +1198,7 @@ public class CookingInfo : MonoBehaviour
             // separately.
             if (CookTable.m_Output.Length == 1)
             {
-                ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(CookTable.m_Output[0]);
+                ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(CookTable.m_Output[0]);
                 // Resources are added through ManData and skip the warehouse capacity check.
                 if (itemTable.m_Type == -1)
                 {
@@ -1263,7 +1263,7 @@ public class CookingInfo : MonoBehaviour
                 {
                     foreach (string item in list.Keys)
                     {
-                        ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(item);
+                        ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(item);
                         GameManager.Instance.WarehouseData.AddItem(itemTable.m_key, itemTable.m_Type, list[item]);
                         GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(itemTable.m_Tid), list[item]));
                     }
@@ -1300,7 +1300,7 @@ public class CookingInfo : MonoBehaviour
             // button is only enabled when Init found enough.
             if (GameManager.Instance.WindowType != WindowType.LRXW)
             {
-                SoundTableGenerate soundTable = (SoundTableGenerate)DataGenerateManager<SoundTableGenerate>.GetData("Sou20306");
+                SoundTableGenerate soundTable = DataGenerateManager<SoundTableGenerate>.GetData("Sou20306");
                 AudioPlayManager.PlaySFX2D(soundTable.m_Resource);
                 //消耗材料(消耗)
                 foreach (var item in CookTable.m_FoodMaterial)
@@ -1309,7 +1309,7 @@ public class CookingInfo : MonoBehaviour
                     {
                         string[] itemNum = item.Replace("\"", string.Empty).Split(',');
                         int num = int.Parse(itemNum[1]);
-                        if (((ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0])).m_Type == -1)
+                        if (DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]).m_Type == -1)
                         {
                             // Same resource rule as the count in Init: Amg101001 is taken from
                             // IdlerNumber, other resources from SpecialResourceData.
@@ -1392,7 +1392,7 @@ public class CookingInfo : MonoBehaviour
             //领取
             if (CookTable.m_Output.Length == 1)
             {
-                ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(CookTable.m_Output[0]);
+                ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(CookTable.m_Output[0]);
                 if (itemTable.m_Type == -1)
                 {
                     // All batches are collected at once: the per-run amount times the batch count.
@@ -1449,9 +1449,9 @@ public class CookingInfo : MonoBehaviour
                 {
                     foreach (string item in list.Keys)
                     {
-                        ItemTableGenerate itemTable = (ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(item);
+                        ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(item);
                         GameManager.Instance.WarehouseData.AddItem(itemTable.m_key, itemTable.m_Type, list[item] * cook.OutputNum);
-                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(((ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemTable.m_key)).m_Tid), list[item] * cook.OutputNum));
+                        GUIData.AddNotifyData(string.Format(GameManager.Instance.GetLanguageByString("CookingInfo_10023"), GameManager.Instance.GetLanguageByString(DataGenerateManager<ItemTableGenerate>.GetData(itemTable.m_key).m_Tid), list[item] * cook.OutputNum));
                     }
                     cook.Times = 0;
                     cook.OutputNum = 0;
@@ -1491,7 +1491,7 @@ public class CookingInfo : MonoBehaviour
                     {
                         string[] itemNum = item.Replace("\"", string.Empty).Split(',');
                         int num = int.Parse(itemNum[1]);
-                        if (((ItemTableGenerate)DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0])).m_Type == -1)
+                        if (DataGenerateManager<ItemTableGenerate>.GetData(itemNum[0]).m_Type == -1)
                         {
                             if (itemNum[0] != "Amg101001")
                             {

@@ -1595,9 +1595,9 @@ public class MainUiWindow : UIWindowBase
     public void SetLightTime()
     {
         // 3725 seconds shows as 01:02:05.
-        int hours = (int)GameManager.Instance.PlayerData.LightTime / 3600;
-        int minutes = (int)GameManager.Instance.PlayerData.LightTime % 3600 / 60;
-        int seconds = (int)GameManager.Instance.PlayerData.LightTime % 60;
+        int hours = GameManager.Instance.PlayerData.LightTime / 3600;
+        int minutes = GameManager.Instance.PlayerData.LightTime % 3600 / 60;
+        int seconds = GameManager.Instance.PlayerData.LightTime % 60;
         GetText("LightTime").text = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
         if (GameManager.Instance.PlayerData.LightTime > 60)
         {
@@ -1820,9 +1820,9 @@ public class MainUiWindow : UIWindowBase
             GetImage("NPCBuffIcon").sprite = BuffAtlas.GetSprite(npcTable.m_NPCIcon);
             // NPC buff time is formatted like the lamp timer; under 120 seconds it turns red, and
             // it is not set back to white here.
-            int hours = (int)GameManager.Instance.PlayerData.NPCTime / 3600;
-            int minutes = (int)GameManager.Instance.PlayerData.NPCTime % 3600 / 60;
-            int seconds = (int)GameManager.Instance.PlayerData.NPCTime % 60;
+            int hours = GameManager.Instance.PlayerData.NPCTime / 3600;
+            int minutes = GameManager.Instance.PlayerData.NPCTime % 3600 / 60;
+            int seconds = GameManager.Instance.PlayerData.NPCTime % 60;
             GetText("NpcBuffTime").text = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
             if (GameManager.Instance.PlayerData.NPCTime < 120)
             {

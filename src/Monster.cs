@@ -212,7 +212,7 @@ public class Monster : Actor
             {
                 intervalTime = buffTable.m_DeltaTime;
                 Debug.Log(buffTable.m_DeltaTime);
-                m_Hp -= (int)buffTable.m_effectParam1[0];
+                m_Hp -= buffTable.m_effectParam1[0];
                 MonsterDie();
             }
             if (bufftime < 0 || currentState == MonsterState.Die)
@@ -902,7 +902,7 @@ public class Monster : Actor
                 }
                 break;
             case MonsterType.Day:
-                if ((int)m_AttackType == (int)GameManager.Instance.PlayerData.CurrGameDayState)
+                if (m_AttackType == (int)GameManager.Instance.PlayerData.CurrGameDayState)
                 {
                     if (distanceToPlayer < attackRange)
                     {
@@ -1471,7 +1471,7 @@ public class Monster : Actor
         }
         else//直接伤害
         {
-            m_Hp -= (int)buffTable.m_effectParam1[0];
+            m_Hp -= buffTable.m_effectParam1[0];
             MonsterDie();
         }
     }
