@@ -260,7 +260,7 @@ public class BackpackWindow : UIWindowBase
         {
             EquipTableGenerate weaponTable =
                 DataGenerateManager<EquipTableGenerate>.GetData(playerData.CurWeaponItem.goodsId.Split('_')[0]);
-            if (weaponTable.m_EquipType == 11) //冷兵器
+            if (weaponTable.m_EquipType == (int)EquipType.ColdWeapon) //冷兵器
             {
                 ChangeColdWeapon();
             }
@@ -350,7 +350,7 @@ public class BackpackWindow : UIWindowBase
         {
             ChangeEquipHand(false, weaponTable, equipTable);
 
-            if (weaponTable.m_EquipType == 11)
+            if (weaponTable.m_EquipType == (int)EquipType.ColdWeapon)
             {
                 ChangeCoolHand(true, weaponTable, equipTable);
                 ChangeHeatHand(false, weaponTable, equipTable);
@@ -377,7 +377,7 @@ public class BackpackWindow : UIWindowBase
             string itemKey = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
             EquipTableGenerate weaponTable = DataGenerateManager<EquipTableGenerate>.GetData(itemKey);
 
-            if (weaponTable.m_EquipType == 11) //冷兵器
+            if (weaponTable.m_EquipType == (int)EquipType.ColdWeapon) //冷兵器
             {
                 SpineAnimationState.AddAnimation(0, "PLAYER_Idle5", true, 0);
             }

@@ -384,7 +384,7 @@ public class Player : MonoBehaviour
         else
         {
             ChangeEquipHand(false, weaponTable, equipTable);
-            if (weaponTable.m_EquipType == 11)
+            if (weaponTable.m_EquipType == (int)EquipType.ColdWeapon)
             {
                 ChangeCoolHand(true, weaponTable, equipTable);
                 ChangeHeatHand(false, weaponTable, equipTable);
@@ -459,7 +459,7 @@ public class Player : MonoBehaviour
         {
             string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
             var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-            if (tableData.m_EquipType == 11)
+            if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
             {
                 // Dropping the last character matches PLAYER_Idle1 to PLAYER_Idle5 with one
                 // comparison. This assumes the current animation name has at least one character.
@@ -1417,7 +1417,7 @@ public class Player : MonoBehaviour
         {
             string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
             var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-            if (tableData.m_EquipType == 11)
+            if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
             {
                 m_spineAnimationState.SetAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true);
             }
@@ -1449,7 +1449,7 @@ public class Player : MonoBehaviour
             {
                 string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                 var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                if (tableData.m_EquipType == 11)
+                if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                 {
                     m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                 }
@@ -1506,7 +1506,7 @@ public class Player : MonoBehaviour
                         {
                             string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                             var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                            if (tableData.m_EquipType == 11)
+                            if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                             {
                                 m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                             }
@@ -1538,7 +1538,7 @@ public class Player : MonoBehaviour
                     {
                         string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                         var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                        if (tableData.m_EquipType == 11)
+                        if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                         {
                             m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                         }
@@ -1575,7 +1575,7 @@ public class Player : MonoBehaviour
                 {
                     string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                     var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                    if (tableData == null || tableData.m_EquipType == 11)
+                    if (tableData == null || tableData.m_EquipType == (int)EquipType.ColdWeapon)
                     {
                         m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                     }
@@ -1684,7 +1684,7 @@ public class Player : MonoBehaviour
                             {
                                 string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                                 var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                                if (tableData.m_EquipType == 11)
+                                if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                                 {
                                     m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                                 }
@@ -1835,7 +1835,7 @@ public class Player : MonoBehaviour
                             {
                                 string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                                 var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                                if (tableData.m_EquipType == 11)
+                                if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                                 {
                                     m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                                 }
@@ -1942,7 +1942,7 @@ public class Player : MonoBehaviour
                     {
                         weaponTable = DataGenerateManager<EquipTableGenerate>.GetData(playerData.CurWeaponItem.goodsId.Split('_')[0]);
                     }
-                    if (weaponTable == null || weaponTable.m_EquipType == 11)
+                    if (weaponTable == null || weaponTable.m_EquipType == (int)EquipType.ColdWeapon)
                     {
                         navMeshAgent.SetDestination(Target.transform.position);
                         TrunDir(Target.transform.position - transform.position);
@@ -2047,7 +2047,7 @@ public class Player : MonoBehaviour
             {
                 string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                 var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                if (tableData.m_EquipType == 11)
+                if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                 {
                     if (normalObj.activeSelf)
                     {
@@ -2665,7 +2665,7 @@ public class Player : MonoBehaviour
                 {
                     string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                     var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                    if (tableData.m_EquipType == 11)
+                    if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                     {
                         // The idle animation is queued 1 s after the pickup animation starts.
                         m_spineAnimationState.AddAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true, 1f);
@@ -2733,7 +2733,7 @@ public class Player : MonoBehaviour
                     {
                         string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                         var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                        if (tableData.m_EquipType == 11)
+                        if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                         {
                             m_spineAnimationState.AddAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true, 0);
                         }
@@ -2921,7 +2921,7 @@ public class Player : MonoBehaviour
                         {
                             string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                             var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                            if (tableData.m_EquipType == 11)
+                            if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                             {
                                 m_spineAnimationState.AddAnimation(0, "PLAYER_Walk_f12", true, 0);
                             }
@@ -2952,7 +2952,7 @@ public class Player : MonoBehaviour
                     {
                         string goodsId = GameManager.Instance.PlayerData.CurWeaponItem.goodsId.Split('_')[0];
                         var tableData = DataGenerateManager<EquipTableGenerate>.GetData(goodsId);
-                        if (tableData.m_EquipType == 11)
+                        if (tableData.m_EquipType == (int)EquipType.ColdWeapon)
                         {
                             m_spineAnimationState.AddAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true, 0);
                         }
