@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 21-23 and 31: crafting stations, auto-production, research, airship repair and ending.
+// Crafting stations, auto-production, research, airship repair and ending.
 public class CraftTests : GameTest
 {
     // A tool bench (Arc100028, station GJT) as a saved game restores it, then tapped open.

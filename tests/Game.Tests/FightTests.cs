@@ -4,8 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-12 (attack, pick up and harvest, monsters), 33 (death and revive), 34 (time-back) and
-// 35 (arena fights).
+// Attack, pick up and harvest, monsters, death and revive, time-back and arena fights.
 public class FightTests : GameTest
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

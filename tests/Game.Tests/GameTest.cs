@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 // Each test starts the Host afresh with its own save folder, then goes behind the test-period
-// check as DESIGN.md says: ArchiveWindow is opened through UIManager.
+// check: ArchiveWindow is opened through UIManager.
 public abstract class GameTest : IDisposable
 {
     readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

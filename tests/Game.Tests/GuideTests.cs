@@ -26,7 +26,7 @@ public class GuideTests : GameTest
         return Native;
     }
 
-    // ---- Job 36: tutorial and guide ----
+    // ---- Tutorial and guide ----
 
     // The player waits for the bubbles, seeing no error, until the guide reaches STEP.
     static void Until(string step)
@@ -279,7 +279,7 @@ public class GuideTests : GameTest
         Assert.Equal(2, Game.BackpackData.GetItemCount("Amg111004"));
     }
 
-    // ---- Job 36: help, manual, stat tooltips ----
+    // ---- Help, manual, stat tooltips ----
 
     [Fact]
     public void HelpTabsShowTheirPagesAndPagesTurn()
@@ -400,7 +400,7 @@ public class GuideTests : GameTest
         Assert.Contains("propertyLab \"饱食度：80/100\"", Run("screen"));
     }
 
-    // ---- Job 36: GM console ----
+    // ---- GM console ----
 
     [Fact]
     public void GmConsoleGrantsItemsAndSetsStats()
@@ -432,7 +432,7 @@ public class GuideTests : GameTest
         Assert.Contains("TiShi \"格式不对\"", Gm("血"));
     }
 
-    // ---- Job 30: natives and visitors ----
+    // ---- Natives and visitors ----
 
     [Fact]
     public void NativeArrivesAndIsRecruitedIntoThePopulation()
