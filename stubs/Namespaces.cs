@@ -14,6 +14,7 @@ namespace Actions { }
 
 namespace Debugger
 {
-    // Aliased by BuildInfo.cs and CookingInfo.cs; no member of it is called.
+    // Imported by BuildInfo.cs and CookingInfo.cs and aliased by TimebackItem.cs; no member of it is
+    // called.
     public static class Debug { }
 }
