@@ -298,8 +298,13 @@ public class GuideTests : GameTest
         Run("click Pre");
         Run("wait 1");
         Assert.Equal(1, help.Pages[0].fillAmount);
+        // A tab opened while a page still turns keeps its own first page whole.
+        Run("click Next");
         Run("click JZJS");
+        Run("wait 1");
+        Assert.Equal(1, help.Pages[0].fillAmount);
         screen = Run("screen");
+        Assert.Contains("Pre [button off]", screen);
         Assert.Contains("Page2 <JZJS2_0>", screen);
         Assert.DoesNotContain("Page3", screen);
         Assert.Contains("JZJSLabel \"<color=#F2FF8E>建筑介绍</color>\"", screen);
