@@ -168,10 +168,6 @@ public class FeiChuanWindow : UIWindowBase
         {
             GameManager.Instance.AirShipData.SetValue(clickKey, isRepair);
             GetGameObject("Repair").SetActive(false);
-            for (int i = 0; i < RepairList.Count; i++)
-            {
-                RepairList[i].gameobject.SetActive(false);
-            }
             // Slot index comes from the digits after the seventh character of the key, e.g.
             // AirShip03 gives index 2; keys must keep that form.
             repairList[int.Parse(clickKey.Substring(7)) - 1].SetActive(false);
@@ -312,6 +308,11 @@ public class FeiChuanWindow : UIWindowBase
     private void InitItem(string key)
     {
         airship = DataGenerateManager<AirshipGenerate>.GetData(key);
+        // Rows left on by an earlier slot go first, so the slot shows only its own conditions.
+        for (int a = 0; a < RepairList.Count; a++)
+        {
+            RepairList[a].gameobject.SetActive(false);
+        }
         for (int a = 0; a < airship.m_Condition.Length; a++)
         {
             RepairList[a].gameobject.SetActive(true);
