@@ -469,11 +469,11 @@ public class Player : MonoBehaviour
                     // PLAYER_Idle1 to PLAYER_Idle5.
                     m_spineAnimationState.SetAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true);
                 }
-                else if (SkeletonAnimation.AnimationName == "PLAYER_Walk" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
+                else if (SkeletonAnimation.AnimationName == "PLAYER_Walk_f12" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
                 {
                     if (normalObj.activeSelf)
                     {
-                        m_spineAnimationState.SetAnimation(0, "PLAYER_Walk", true);
+                        m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                     }
                     else
                     {
@@ -505,7 +505,7 @@ public class Player : MonoBehaviour
                 {
                     m_spineAnimationState.SetAnimation(0, "PLAYER_Combat Idle", true);
                 }
-                else if (SkeletonAnimation.AnimationName == "PLAYER_Walk" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
+                else if (SkeletonAnimation.AnimationName == "PLAYER_Walk_f12" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
                 {
                     if (normalObj.activeSelf)
                     {
@@ -535,11 +535,11 @@ public class Player : MonoBehaviour
             {
                 m_spineAnimationState.SetAnimation(0, $"PLAYER_Idle{UnityEngine.Random.Range(1, 6)}", true);
             }
-            else if (SkeletonAnimation.AnimationName == "PLAYER_Walk" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
+            else if (SkeletonAnimation.AnimationName == "PLAYER_Walk_f12" || m_BackskeletonAnimation.AnimationName == "PLAYER_Back_Walk" || SkeletonAnimation.AnimationName == "PLAYER_Walk_q1")
             {
                 if (normalObj.activeSelf)
                 {
-                    m_spineAnimationState.SetAnimation(0, "PLAYER_Walk", true);
+                    m_spineAnimationState.SetAnimation(0, "PLAYER_Walk_f12", true);
                 }
                 else
                 {

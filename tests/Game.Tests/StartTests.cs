@@ -133,6 +133,22 @@ public class StartTests : GameTest
         Assert.True(moved.x > 2);
         Run("wait 1");
         Assert.Equal(moved, Game.player.transform.position);
+
+        // Swapping the slingshot for the axe in the backpack while the stick is held keeps the walk.
+        Game.BackpackData.AddItem("Amg301004", 1);
+        Run("click BackpackBtn"); Run("wait 0.5");
+        Run("click EweaponlBtn"); Run("click GoodsInfo"); Run("click UseBtn");
+        Run("click Close"); Run("wait 0.5");
+        Game.BackpackData.AddItem("Amg301001", 1);
+        Run("stick 1 0"); Run("wait 0.5");
+        Run("click BackpackBtn"); Run("wait 0.5");
+        Run("click EweaponlBtn");
+        Object.FindObjectsOfType<Image>().First(i => i.sprite != null && i.sprite.name == "Amg301001").transform.parent.name = "Axe";
+        Run("click Axe"); Run("click UseBtn");
+        Assert.StartsWith("Amg301001", Game.PlayerData.CurWeaponItem.goodsId);
+        moved = Game.player.transform.position;
+        Run("wait 0.5");
+        Assert.True(Game.player.transform.position.x > moved.x + 1);
     }
 
     [Fact]
