@@ -147,10 +147,25 @@ public class ScienceDetail : MonoBehaviour
     {
         if (State==1)
         {
-            // CanStudy is always true, so the tips branch is never reached.
+            // The warehouse must hold every cost item, cut by the Buff20001 NPC buff as ScienceItem
+            // shows it; the costs are taken only once all are covered.
             bool CanStudy = true;
+            foreach (string prop in ScienceTable.m_UseProps)
+            {
+                if (prop != "0" && GameManager.Instance.WarehouseData.GetItemNum(prop.Replace("\"", string.Empty).Split(',')[0]) < Cost(prop))
+                {
+                    CanStudy = false;
+                }
+            }
             if (CanStudy)
             {
+                foreach (string prop in ScienceTable.m_UseProps)
+                {
+                    if (prop != "0")
+                    {
+                        GameManager.Instance.WarehouseData.SubItem(prop.Replace("\"", string.Empty).Split(',')[0], Cost(prop));
+                    }
+                }
                 Succeed();
 
             }
@@ -159,6 +174,18 @@ public class ScienceDetail : MonoBehaviour
                 ScienceWindow.Tips.SetActive(true);
             }
         }
+    }
+    /// <summary>
+    /// The amount of one "itemId,amount" cost entry, less the Buff20001 NPC buff's share.
+    /// </summary>
+    private int Cost(string prop)
+    {
+        int num = int.Parse(prop.Replace("\"", string.Empty).Split(',')[1]);
+        if (GameManager.Instance.PlayerData.NPCBuffID == "Buff20001")
+        {
+            num -= (int)(num * (DataGenerateManager<BuffTableGenerate>.GetData("Buff20001").m_effectParam1[0] / 10000f));
+        }
+        return num;
     }
     /// <summary>
     /// Records the research, applies its bonus, marks it done and registers each research it

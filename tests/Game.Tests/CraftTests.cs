@@ -122,11 +122,13 @@ public class CraftTests : GameTest
         Run("wait 1");
 
         Store("Amg111004", 1);
+        Store("Amg111003", 2);
         Run("click TechnologyBtn");
         Run("wait 1");
         Run("click Livelihood");
         Run("click LivelihoodBody/Info1");
         Run("click ResearchBtn");
+        Assert.Equal(0, StoreN("Amg111003"));
         Run("click ScienceWindow/Close");
         Run("wait 1");
         screen = OpenToolBench();
@@ -188,8 +190,13 @@ public class CraftTests : GameTest
         Assert.Contains("[ScienceWindow]", Run("screen"));
         Run("click Info1");
         Assert.Contains("DetailName \"氧气研究\"", Run("screen"));
+        // Research needs its cost in the warehouse and takes it.
+        Run("click ResearchBtn");
+        Assert.DoesNotContain("Sci10101", Game.ScienceData.StudyScienceIDs);
+        Store("Amg111001", 7);
         Run("click ResearchBtn");
         Assert.Contains("Sci10101", Game.ScienceData.StudyScienceIDs);
+        Assert.Equal(5, StoreN("Amg111001"));
         Assert.Equal(4, Game.BuildListData.BuildList["Arc100001"].MaxNumber);
         string screen = Run("screen");
         Assert.Contains("需要解锁氧气研究1", screen);
@@ -197,6 +204,7 @@ public class CraftTests : GameTest
 
         Run("click ResearchBtn");
         Assert.Equal(5, Game.BuildListData.BuildList["Arc100001"].MaxNumber);
+        Assert.Equal(1, StoreN("Amg111001"));
         Assert.Contains("ResearchText \"已研究\"", Run("screen"));
         Run("click ScienceWindow/Close");
         Run("wait 1");
