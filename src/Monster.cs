@@ -116,7 +116,7 @@ public class Monster : Actor
             {
                 currentState = MonsterState.Patrol;
             }
-            target = new Vector3(UnityEngine.Random.Range(0, transform.position.x + (m_WaringRange * 0.5f)), 0, UnityEngine.Random.Range(0, transform.position.z + (m_WaringRange * 0.5f)));
+            target = new Vector3(UnityEngine.Random.Range(transform.position.x - (m_WaringRange * 0.5f), transform.position.x + (m_WaringRange * 0.5f)), 0, UnityEngine.Random.Range(transform.position.z - (m_WaringRange * 0.5f), transform.position.z + (m_WaringRange * 0.5f)));
         }
         agent.SetDestination(target);
         TrunDir(target - transform.position);

@@ -128,6 +128,12 @@ public class FightTests : GameTest
         Assert.Equal(MonsterState.Attack, m.currentState);
         Assert.Equal(99, Game.PlayerData.HP);
         Assert.True(Vector3.Distance(m.transform.position, PlayerPos) < m.attackRange);
+
+        // A mantis far from the origin that is back home wanders off near home, not towards the origin.
+        Monster far = SpawnMonster("AMM100001", new Vector3(40, 0, 32));
+        far.currentState = MonsterState.Return;
+        Run("wait 0.03");
+        Assert.True(Vector3.Distance(far.GetComponent<UnityEngine.AI.NavMeshAgent>().destination, far.transform.position) < 4);
     }
 
     [Fact]
