@@ -470,14 +470,14 @@ public class Land : MonoBehaviour
 
                 bool isAtSeason = ColltctionIsAtSeason(collection);
 
-                // Out-of-season items are hidden and dropped; in-season ones are made only when no
-                // item with the same table key is already present.
+                // Out-of-season items are hidden and dropped; in-season ones are made when they are
+                // not already present.
                 if (!isAtSeason && CollectionDic.ContainsKey(list[i].UUID))
                 {
                     CollectionDic[list[i].UUID].HiddleObj();
                     CollectionDic.Remove(list[i].UUID);
                 }
-                else if(isAtSeason && !CollectionIsHave(CollectionDic,collection))
+                else if(isAtSeason && !CollectionDic.ContainsKey(list[i].UUID))
                 {
                     CollectionInfo info = list[i];
                     if (info.Pos == Vector3.zero)
@@ -1087,7 +1087,7 @@ public class Land : MonoBehaviour
                     CollectionDic[list[i].UUID].HiddleObj();
                     CollectionDic.Remove(list[i].UUID);
                 }
-                else if (isAtSeason && !CollectionIsHave(CollectionDic, collection))
+                else if (isAtSeason && !CollectionDic.ContainsKey(list[i].UUID))
                 {
                     CollectionInfo info = list[i];
                     if (info.Pos == Vector3.zero)

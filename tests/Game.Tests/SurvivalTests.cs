@@ -71,6 +71,23 @@ public class SurvivalTests : GameTest
         Run("wait 3");
         Run("click Top");
         Assert.Contains("        Text \"回南天\"", Run("screen"));
+
+        // Trees kept to the monsoon leave the home land in the rains and all come back with the
+        // monsoon, when the camera enters the land again.
+        CollectionTableGenerate tree = DataGenerateManager<CollectionTableGenerate>.GetData("Veg110001");
+        int Trees() => UnityEngine.Object.FindObjectsOfType<CollectionItem>().Count(c => c.Info.ItemId == "Veg110001" && c.Info.LandID == Game.player.PlayerLand.UUID.ToString());
+        int trees = Trees();
+        try
+        {
+            tree.m_SeasonType = new[] { (int)Season.Monsoon };
+            Game.player.PlayerLand.CreateCollection();
+            Assert.Equal(0, Trees());
+            Data.CurrSeason = Season.Monsoon;
+            Game.player.PlayerLand.CreateCollection();
+            Assert.True(trees > 1);
+            Assert.Equal(trees, Trees());
+        }
+        finally { tree.m_SeasonType = new[] { 0 }; }
     }
 
     [Fact]
