@@ -366,10 +366,9 @@ public class ItemTips : MonoBehaviour {
                       //权重随机方法
                         int GuessIndex = Utils.RandomItemByWeight(dropData.m_DropPro.ToList());
                         string itemName = dropData.m_DropItem[GuessIndex];
-                        // m_DropNum is "min_max". Random.Range with ints excludes max here, so
-                        // "1_3" gives 1 or 2. The per-chance branch below adds 1 and so includes
-                        // max.
-                        int itemCount = UnityEngine.Random.Range(int.Parse(dropData.m_DropNum[GuessIndex].Split('_')[0]), int.Parse(dropData.m_DropNum[GuessIndex].Split('_')[1]));
+                        // m_DropNum is "min_max" with max included, as in the per-chance branch
+                        // below: "1_3" gives 1 to 3.
+                        int itemCount = UnityEngine.Random.Range(int.Parse(dropData.m_DropNum[GuessIndex].Split('_')[0]), int.Parse(dropData.m_DropNum[GuessIndex].Split('_')[1]) + 1);
                         if (GameManager.Instance.isHalloween)
                         {
                             // The Halloween event doubles weighted rewards only.

@@ -44,9 +44,8 @@ public class RewardWindow : UIWindowBase
             {
                 int index = Utils.RandomItemByWeight(dropTableGenerate.m_DropPro.ToList());
                 key = dropTableGenerate.m_DropItem[index];
-                // m_DropNum holds "min_max"; the int overload of Random.Range excludes max, so
-                // "1_5" yields 1 to 4.
-                count = Random.Range(int.Parse(dropTableGenerate.m_DropNum[index].Split('_')[0]), int.Parse(dropTableGenerate.m_DropNum[index].Split('_')[1]));
+                // m_DropNum holds "min_max" with max included, so "1_5" yields 1 to 5.
+                count = Random.Range(int.Parse(dropTableGenerate.m_DropNum[index].Split('_')[0]), int.Parse(dropTableGenerate.m_DropNum[index].Split('_')[1]) + 1);
                 if(GameManager.Instance.isHalloween)
                 {
                     // During the Halloween event the rolled count is doubled, for example 3

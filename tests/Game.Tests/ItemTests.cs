@@ -31,6 +31,26 @@ public class ItemTests : GameTest
     static string HandPath() => ((Spine.RegionAttachment)Game.player.transform.Find(Game.player.name)
         .GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.FindSlot("shou 2a-2").Attachment).Path;
 
+    // Opens up to 30 boxes ID from the open backpack, each followed by the AFTER commands, until a
+    // roll gives the top of its range: 4 wood, 3 stone or 10 gold.
+    static bool RollsTheTop(string id, params string[] after)
+    {
+        Bag.AddItem(id, 30);
+        for (int i = 0; i < 30; i++)
+        {
+            int wood = Bag.GetItemCount("Amg111001"), stone = Bag.GetItemCount("Amg111002");
+            float gold = P.Gold;
+            UnityEngine.Transform box = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().First(g => g.name == "GoodsIcon" && g.sprite != null && g.sprite.name == id).transform.parent;
+            box.name = "Box";
+            Run("click Box");
+            Run("click UseBtn");
+            foreach (string command in after) Run(command);
+            box.name = "GoodsInfo";
+            if (Bag.GetItemCount("Amg111001") - wood == 4 || Bag.GetItemCount("Amg111002") - stone == 3 || P.Gold - gold == 10) return true;
+        }
+        return false;
+    }
+
     static int WhBase(string key) => Wh.BaseItems.TryGetValue(key, out int n) ? n : 0;
 
     [Fact]
@@ -71,7 +91,10 @@ public class ItemTests : GameTest
         Run("click GoodsInfo");
         Run("click UseBtn");
         Assert.Equal(0, Bag.GetItemCount("Amg401000"));
-        Assert.InRange(P.Gold + Bag.GetItemCount("Amg111001") + Bag.GetItemCount("Amg111002"), 1, 9);
+        Assert.InRange(P.Gold + Bag.GetItemCount("Amg111001") + Bag.GetItemCount("Amg111002"), 1, 10);
+
+        // A roll can give the top of its range.
+        Assert.True(RollsTheTop("Amg401000"));
     }
 
     [Fact]
@@ -415,7 +438,10 @@ public class ItemTests : GameTest
             Assert.Contains("[RewardWindow]", Run("screen"));
             Assert.Equal(0, Bag.GetItemCount("Amg401001"));
             Run("click Sure");
-            Assert.InRange(P.Gold + Bag.GetItemCount("Amg111001") + Bag.GetItemCount("Amg111002"), 1, 9);
+            Assert.InRange(P.Gold + Bag.GetItemCount("Amg111001") + Bag.GetItemCount("Amg111002"), 1, 10);
+
+            // The reward window's roll can give the top of its range too.
+            Assert.True(RollsTheTop("Amg401001", "wait 0.5", "click Sure"));
         }
         finally { VivoSDK.VideosWatched = false; }
     }
