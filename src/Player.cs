@@ -2991,11 +2991,11 @@ public class Player : MonoBehaviour
                 GameManager.Instance.player.buffList.Add(new buff(buffTable));
                 if (buffTable.m_IsNative == 0)
                 {
-                    GameManager.Instance.BackpackData.AddPerproty(buffTable.m_EffectType.ToString(), buffTable.m_effectParam1[0]);
+                    GameManager.Instance.BackpackData.AddPerproty(buffTable.m_EffectType[0].ToString(), buffTable.m_effectParam1[0]);
                 }
                 else
                 {
-                    GameManager.Instance.BackpackData.AddPerproty(buffTable.m_EffectType.ToString(), -buffTable.m_effectParam1[0]);
+                    GameManager.Instance.BackpackData.AddPerproty(buffTable.m_EffectType[0].ToString(), -buffTable.m_effectParam1[0]);
                 }
             }
         }
