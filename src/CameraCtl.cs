@@ -80,8 +80,8 @@ public class CameraCtl : MonoBehaviour
                 {
                     oldTouch11 = t.position;
                     oldTouch10 = t.deltaPosition;
-                    // Compares against the positions stored on the previous moved frame; on the
-                    // first frame these are zero.
+                    // Compares against the positions stored on the previous frame when both fingers
+                    // moved; on the first such frame these are zero.
                     if (IsEnlarge(oposition1, oposition2, oldTouch00, oldTouch11))
                     {
                         //放大操作
@@ -92,17 +92,16 @@ public class CameraCtl : MonoBehaviour
                         //缩小操作
                         isforward = -1;
                     }
+
+                    oposition1 = oldTouch00;
+                    oposition2 = oldTouch11;//记录旧位置，用于下一次判断
                 }
-
-                oposition1 = oldTouch00;
-                oposition2 = oldTouch11;//记录旧位置，用于下一次判断
             }
-
-
-            // Moves along the camera's forward axis at a speed equal to the summed finger
-            // movement: deltas (3,4) and (1,-2) give 4+2=6 units per second.
-            Camera.main.transform.Translate(isforward * Vector3.forward * Time.deltaTime * (Mathf.Abs(oldTouch10.x + oldTouch01.x) + Mathf.Abs(oldTouch01.y + oldTouch10.y)));
         }
+
+        // Moves once a frame along the camera's forward axis at a speed equal to the summed finger
+        // movement: deltas (3,4) and (1,-2) give 4+2=6 units per second.
+        Camera.main.transform.Translate(isforward * Vector3.forward * Time.deltaTime * (Mathf.Abs(oldTouch10.x + oldTouch01.x) + Mathf.Abs(oldTouch01.y + oldTouch10.y)));
     }
 
     /// <summary>
