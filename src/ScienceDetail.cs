@@ -147,24 +147,28 @@ public class ScienceDetail : MonoBehaviour
     {
         if (State==1)
         {
-            // The warehouse must hold every cost item, cut by the Buff20001 NPC buff as ScienceItem
-            // shows it; the costs are taken only once all are covered.
+            // The warehouse must hold every cost item, as ScienceItem shows it; the costs are taken
+            // only once all are covered.
             bool CanStudy = true;
+            List<KeyValuePair<string, int>> costs = new List<KeyValuePair<string, int>>();
             foreach (string prop in ScienceTable.m_UseProps)
             {
-                if (prop != "0" && GameManager.Instance.WarehouseData.GetItemNum(prop.Replace("\"", string.Empty).Split(',')[0]) < Cost(prop))
+                if (prop != "0")
                 {
-                    CanStudy = false;
+                    string[] keys = prop.Replace("\"", string.Empty).Split(',');
+                    int num = Cost(int.Parse(keys[1]));
+                    if (GameManager.Instance.WarehouseData.GetItemNum(keys[0]) < num)
+                    {
+                        CanStudy = false;
+                    }
+                    costs.Add(new KeyValuePair<string, int>(keys[0], num));
                 }
             }
             if (CanStudy)
             {
-                foreach (string prop in ScienceTable.m_UseProps)
+                foreach (var cost in costs)
                 {
-                    if (prop != "0")
-                    {
-                        GameManager.Instance.WarehouseData.SubItem(prop.Replace("\"", string.Empty).Split(',')[0], Cost(prop));
-                    }
+                    GameManager.Instance.WarehouseData.SubItem(cost.Key, cost.Value);
                 }
                 Succeed();
 
@@ -176,13 +180,12 @@ public class ScienceDetail : MonoBehaviour
         }
     }
     /// <summary>
-    /// The amount of one "itemId,amount" cost entry, less the Buff20001 NPC buff's share.
+    /// The Buff20001 NPC buff cuts the cost by m_effectParam1[0] ten-thousandths, truncated; with
+    /// 2000 a cost of 7 drops by 1, to 6.
     /// </summary>
-    private int Cost(string prop)
+    public static int Cost(int num)
     {
-        int num = int.Parse(prop.Replace("\"", string.Empty).Split(',')[1]);
-        if (GameManager.Instance.PlayerData.NPCBuffID == "Buff20001")
-        {
+        if (GameManager.Instance.PlayerData.NPCBuffID == "Buff20001") {
             num -= (int)(num * (DataGenerateManager<BuffTableGenerate>.GetData("Buff20001").m_effectParam1[0] / 10000f));
         }
         return num;
@@ -492,11 +495,7 @@ public class ScienceItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         ItemTable = itemTable;
         ScienceWindow = scienceWindow;
         Image.sprite = sprite;
-        // The Buff20001 NPC buff cuts the cost by m_effectParam1[0] ten-thousandths, truncated;
-        // with 2000 a cost of 7 drops by 1, to 6.
-        if (GameManager.Instance.PlayerData.NPCBuffID == "Buff20001") {
-            num -= (int)(num * (DataGenerateManager<BuffTableGenerate>.GetData("Buff20001").m_effectParam1[0] / 10000f));
-        }
+        num = ScienceDetail.Cost(num);
         // A missing stock entry shows as 0; red text marks stock below the cost.
         if (GameManager.Instance.WarehouseData.BaseItems.ContainsKey(key))
         {
