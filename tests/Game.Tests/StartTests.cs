@@ -143,7 +143,7 @@ public class StartTests : GameTest
         Run("stick 1 0"); Run("wait 0.5");
         Run("click BackpackBtn"); Run("wait 0.5");
         Run("click EweaponlBtn");
-        Object.FindObjectsOfType<Image>().First(i => i.sprite != null && i.sprite.name == "Amg301001").transform.parent.name = "Axe";
+        Object.FindObjectsOfType<Image>().First(i => i.name == "GoodsIcon" && i.sprite != null && i.sprite.name == "Amg301001").transform.parent.name = "Axe";
         Run("click Axe"); Run("click UseBtn");
         Assert.StartsWith("Amg301001", Game.PlayerData.CurWeaponItem.goodsId);
         moved = Game.player.transform.position;
