@@ -508,23 +508,6 @@ public class Land : MonoBehaviour
         return result;
     }
 
-    //判断物资表里是否有相同物资
-    private bool CollectionIsHave(Dictionary<string, CollectionItem> CollectionDic,CollectionTableGenerate collection)
-    {
-        bool result = false;
-        foreach (var item in CollectionDic)
-        {
-            if (collection.m_key == item.Value.Info.ItemId)
-            {
-                result = true;
-                break;
-            }
-        }
-
-        return result;
-
-    }
-
     //该地图创建物资数量
     private int ColltctionAtLandNum(CollectionTableGenerate collection)
     {
